@@ -143,9 +143,9 @@ public class DeckHandler : MonoBehaviour {
 
 	void Randomizer(GameObject card)
 	{
-		// Random.Range with int arguments excludes the upper bound, so ind is 1 to 4 and the final
-		// else (rooks) is never reached.
-		int ind = Random.Range(1,5);
+		// Random.Range with int arguments excludes the upper bound, so ind is 1 to 5 and 5 (the final
+		// else) gives rooks.
+		int ind = Random.Range(1,6);
 		if(ind == 1)
 		{
 			// Only the local player on side 1 gets white cards; bot cards are always black,
@@ -364,14 +364,14 @@ public class DeckHandler : MonoBehaviour {
 
 	public void ShowAllCardsSpectator()
 	{
-		// Spectators see only generic card faces; the opponent indexer is not advanced, so the
-		// same opponent slot is set each pass.
+		// Spectators see only generic card faces; both indexers advance, one slot of each hand
+		// per pass.
 		while (MyCardIndexer < 5) {
 			myCards[MyCardIndexer].SetActive(true);
 			myCards[MyCardIndexer++].GetComponent<UISprite>().spriteName = "Card";
 
 			opponentCards[OpponentCardIndexer].SetActive(true);
-			opponentCards[OpponentCardIndexer].GetComponent<UISprite>().spriteName = "Card";
+			opponentCards[OpponentCardIndexer++].GetComponent<UISprite>().spriteName = "Card";
 
 		}
 

@@ -10,6 +10,7 @@ public class SpectatorMode : CurrentGame {
 		this.Player2 = GameManagerNew.instance.SpecPlayer2.GetComponent<_ChokerPlayer>();	
 		GameObject.Find("GameScene").GetComponent<GameSceneManager>().SetSpectatorScreen(this.Player1, this.Player2, GameManagerNew.instance.RoomDataForSpectator);
 		currentGame = this;
+		WaitAndLoadScreen();
 	}
 	
 	void WaitAndLoadScreen() {

@@ -1,0 +1,2 @@
+public class _ChokerPlayer : mPlayer {
+}

@@ -1,0 +1,1 @@
+Alex_Dummy01,Bella_Dummy02,Carlos_Dummy03,Dana_Dummy04,Eli_Dummy05,Farah_Dummy06,Gus_Dummy07,Hana_Dummy08
