@@ -35,7 +35,6 @@ namespace Sfs2X.Entities
         internal readonly Dictionary<string, RoomVariable> Vars = new Dictionary<string, RoomVariable>();
         internal readonly List<User> Members = new List<User>();
         internal readonly HashSet<User> Spectators = new HashSet<User>();
-        internal string Password;
 
         internal Room(int id, string name, string groupId, bool isGame, int maxUsers, int maxSpectators)
         {

@@ -26,7 +26,6 @@ namespace Sfs2X
 
         private class Account
         {
-            public string Password, Email;
             public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
         }
 
@@ -187,7 +186,7 @@ namespace Sfs2X
                 }
                 else
                 {
-                    var account = new Account { Password = r.Params.GetUtfString("password"), Email = r.Params.GetUtfString("email") };
+                    var account = new Account();
                     double.TryParse(r.Params.GetUtfString("money"), NumberStyles.Float, CultureInfo.InvariantCulture, out var money);
                     account.Values["money"] = money;
                     foreach (var field in IntFields)
@@ -247,8 +246,6 @@ namespace Sfs2X
                 error = "Room " + r.Id + " does not exist";
             else if (room.Members.Contains(me))
                 error = "Already joined in room " + room.Name;
-            else if (!string.IsNullOrEmpty(room.Password) && room.Password != r.Password)
-                error = "Wrong password for room " + room.Name;
             else if (r.AsSpectator ? room.SpectatorCount >= room.MaxSpectators : room.UserCount >= room.MaxUsers)
                 error = "Room " + room.Name + " is full";
             if (error != null)
@@ -300,7 +297,7 @@ namespace Sfs2X
                 Post(client, SFSEvent.ROOM_CREATION_ERROR, "errorMessage", "Room name " + s?.Name + " is already taken", "errorCode", (short)12);
                 return;
             }
-            var room = new Room(++nextRoomId, s.Name, s.GroupId ?? "default", s.IsGame, s.MaxUsers, s.MaxSpectators) { Password = s.Password };
+            var room = new Room(++nextRoomId, s.Name, s.GroupId ?? "default", s.IsGame, s.MaxUsers, s.MaxSpectators);
             foreach (var v in s.Variables ?? new List<RoomVariable>())
                 if (v != null)
                     room.Vars[v.Name] = v;
