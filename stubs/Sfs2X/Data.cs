@@ -8,14 +8,10 @@ namespace Sfs2X.Entities.Data
     {
         void PutUtfString(string key, string val);
         string GetUtfString(string key);
-        void PutInt(string key, int val);
-        int GetInt(string key);
         void PutDouble(string key, double val);
         double GetDouble(string key);
         void PutBool(string key, bool val);
-        bool GetBool(string key);
         bool ContainsKey(string key);
-        string[] GetKeys();
     }
 
     // Values are kept as plain objects; getters convert leniently and return null/0/false for missing keys.
@@ -23,28 +19,17 @@ namespace Sfs2X.Entities.Data
     {
         private readonly Dictionary<string, object> data = new Dictionary<string, object>();
 
-        public static SFSObject NewInstance() => new SFSObject();
-
         public void PutUtfString(string key, string val) => data[key] = val;
-        public void PutInt(string key, int val) => data[key] = val;
         public void PutDouble(string key, double val) => data[key] = val;
         public void PutBool(string key, bool val) => data[key] = val;
 
         public string GetUtfString(string key) =>
             Find(key) is object v ? Convert.ToString(v, CultureInfo.InvariantCulture) : null;
 
-        public int GetInt(string key) =>
-            Find(key) is object v ? Convert.ToInt32(v, CultureInfo.InvariantCulture) : 0;
-
         public double GetDouble(string key) =>
             Find(key) is object v ? Convert.ToDouble(v, CultureInfo.InvariantCulture) : 0;
 
-        public bool GetBool(string key) =>
-            Find(key) is object v && Convert.ToBoolean(v, CultureInfo.InvariantCulture);
-
         public bool ContainsKey(string key) => data.ContainsKey(key);
-
-        public string[] GetKeys() => data.Keys.ToArray();
 
         private object Find(string key) => data.TryGetValue(key, out var v) ? v : null;
     }

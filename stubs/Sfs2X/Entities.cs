@@ -21,12 +21,8 @@ namespace Sfs2X.Entities
         public int Id { get; }
         public string Name { get; }
 
-        // True when the user is a spectator in its own last joined room.
-        public bool IsSpectator => Joined.Count > 0 && Joined[Joined.Count - 1].Spectators.Contains(this);
-
         public UserVariable GetVariable(string name) => Vars.TryGetValue(name, out var v) ? v : null;
         public bool ContainsVariable(string name) => Vars.ContainsKey(name);
-        public List<UserVariable> GetVariables() => Vars.Values.ToList();
     }
 
     // One Room object per room, shared by every client; its lists are copies of the live state.
@@ -56,38 +52,28 @@ namespace Sfs2X.Entities
         public int SpectatorCount => Spectators.Count;
         public List<User> UserList => Members.ToList();
         public List<User> PlayerList => Members.Where(u => !Spectators.Contains(u)).ToList();
-        public List<User> SpectatorList => Members.Where(u => Spectators.Contains(u)).ToList();
 
         public User GetUserByName(string name) => Members.FirstOrDefault(u => u.Name == name);
         public RoomVariable GetVariable(string name) => Vars.TryGetValue(name, out var v) ? v : null;
         public bool ContainsVariable(string name) => Vars.ContainsKey(name);
-        public List<RoomVariable> GetVariables() => Vars.Values.ToList();
     }
 }
 
 namespace Sfs2X.Entities.Variables
 {
-    public interface UserVariable
+    public interface Variable
     {
         string Name { get; }
         object Value { get; }
         int GetIntValue();
         double GetDoubleValue();
         string GetStringValue();
-        bool GetBoolValue();
         bool IsNull();
     }
 
-    public interface RoomVariable
-    {
-        string Name { get; }
-        object Value { get; }
-        int GetIntValue();
-        double GetDoubleValue();
-        string GetStringValue();
-        bool GetBoolValue();
-        bool IsNull();
-    }
+    public interface UserVariable : Variable { }
+
+    public interface RoomVariable : Variable { }
 
     public abstract class BaseVariable
     {
@@ -103,7 +89,6 @@ namespace Sfs2X.Entities.Variables
         public int GetIntValue() => Convert.ToInt32(Value, CultureInfo.InvariantCulture);
         public double GetDoubleValue() => Convert.ToDouble(Value, CultureInfo.InvariantCulture);
         public string GetStringValue() => Value == null ? null : Convert.ToString(Value, CultureInfo.InvariantCulture);
-        public bool GetBoolValue() => Convert.ToBoolean(Value, CultureInfo.InvariantCulture);
         public bool IsNull() => Value == null;
     }
 
@@ -164,7 +149,5 @@ namespace Sfs2X.Entities.Managers
     {
         List<Room> GetRoomListFromGroup(string groupId);
         Room GetRoomByName(string name);
-        Room GetRoomById(int id);
-        List<Room> GetRoomList();
     }
 }

@@ -388,12 +388,6 @@ namespace Sfs2X
 
         private class ServerRoomManager : IRoomManager
         {
-            public List<Room> GetRoomList()
-            {
-                lock (Sync)
-                    return rooms.ToList();
-            }
-
             public List<Room> GetRoomListFromGroup(string groupId)
             {
                 lock (Sync)
@@ -404,12 +398,6 @@ namespace Sfs2X
             {
                 lock (Sync)
                     return FindByName(name);
-            }
-
-            public Room GetRoomById(int id)
-            {
-                lock (Sync)
-                    return FindById(id);
             }
         }
     }

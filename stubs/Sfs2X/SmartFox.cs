@@ -22,7 +22,6 @@ namespace Sfs2X
         public bool IsConnected => Connected;
         public User MySelf => Me;
         public Room LastJoinedRoom => Me != null && Me.Joined.Count > 0 ? Me.Joined[Me.Joined.Count - 1] : null;
-        public List<Room> JoinedRooms => Me != null ? Me.Joined.ToList() : new List<Room>();
         public IRoomManager RoomManager => SfsServer.RoomManager;
 
         public void AddEventListener(string eventType, EventListenerDelegate listener)
@@ -31,8 +30,6 @@ namespace Sfs2X
                 listeners[eventType] = list = new List<EventListenerDelegate>();
             list.Add(listener);
         }
-
-        public void RemoveAllEventListeners() => listeners.Clear();
 
         public void Connect(string host, int port) => SfsServer.Connect(this, host, port);
         public void Disconnect() => SfsServer.Disconnect(this);
