@@ -54,7 +54,7 @@ namespace Host
 			GameObject gameManager = Inactive("GameManager");
 			var manager = gameManager.AddComponent<GameManagerNew>();
 			manager.FbManager = gameManager.AddComponent<fbTestingScript>();
-			gameManager.AddComponent<GoogleLeaderboardd>();
+			gameManager.AddComponent<GoogleLeaderboardd>().leaderboardID = "Trophies";
 			manager._GoogleAnalyticsObject = gameManager.AddComponent<GoogleAnalyticsV3>();
 			gameManager.AddComponent<IAPManager>();
 			gameManager.AddComponent<AudioSource>();

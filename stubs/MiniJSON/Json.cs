@@ -1,6 +1,6 @@
 // Stand-in for the MiniJSON parser, written for this project: Deserialize gives
 // Dictionary<string,object>, List<object>, string, long, double, bool or null, handing the parsing
-// on to System.Text.Json; Serialize writes such values back.
+// on to System.Text.Json.
 using System.Text.Json;
 
 namespace MiniJSON
@@ -22,8 +22,6 @@ namespace MiniJSON
 				return null;
 			}
 		}
-
-		public static string Serialize(object obj) => JsonSerializer.Serialize(obj);
 
 		static object Convert(JsonElement e)
 		{
@@ -53,6 +51,5 @@ namespace Facebook.MiniJSON
 	public static class Json
 	{
 		public static object Deserialize(string json) => global::MiniJSON.Json.Deserialize(json);
-		public static string Serialize(object obj) => global::MiniJSON.Json.Serialize(obj);
 	}
 }

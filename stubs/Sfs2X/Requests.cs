@@ -58,10 +58,6 @@ namespace Sfs2X.Requests
     {
         internal readonly Room Room;
 
-        public LeaveRoomRequest()
-        {
-        }
-
         public LeaveRoomRequest(Room room)
         {
             Room = room;
@@ -80,20 +76,15 @@ namespace Sfs2X.Requests
         public int MaxUsers { get; set; } = 10;
         public int MaxSpectators { get; set; } = 0;
         public bool IsGame { get; set; }
-        public List<RoomVariable> Variables { get; set; } = new List<RoomVariable>();
     }
 
     public class CreateRoomRequest : IRequest
     {
         internal readonly RoomSettings Settings;
-        internal readonly bool AutoJoin;
-        internal readonly Room RoomToLeave;
 
-        public CreateRoomRequest(RoomSettings settings, bool autoJoin = false, Room roomToLeave = null)
+        public CreateRoomRequest(RoomSettings settings)
         {
             Settings = settings;
-            AutoJoin = autoJoin;
-            RoomToLeave = roomToLeave;
         }
     }
 

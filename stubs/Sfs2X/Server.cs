@@ -298,14 +298,9 @@ namespace Sfs2X
                 return;
             }
             var room = new Room(++nextRoomId, s.Name, s.GroupId ?? "default", s.IsGame, s.MaxUsers, s.MaxSpectators);
-            foreach (var v in s.Variables ?? new List<RoomVariable>())
-                if (v != null)
-                    room.Vars[v.Name] = v;
             rooms.Add(room);
             foreach (var c in online.Values)
                 Post(c, SFSEvent.ROOM_ADD, "room", room);
-            if (r.AutoJoin)
-                Join(me, room, r.RoomToLeave, false);
         }
 
         private static void SetRoomVariables(SmartFox client, User me, SetRoomVariablesRequest r)

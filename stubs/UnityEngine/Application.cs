@@ -2,9 +2,9 @@
 // scripts call (Application, Screen, Time, Input, Debug, Random, Resources, GUI, Social, Caching).
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
