@@ -96,7 +96,7 @@ namespace UnityEngine
 			clickPending = false;
 
 			foreach (MonoBehaviour mb in Live())
-				if (!mb.started)
+				if (!mb.started && mb.enabled)
 				{
 					mb.started = true;
 					Call(mb, "Start");

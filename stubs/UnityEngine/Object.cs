@@ -313,10 +313,8 @@ namespace UnityEngine
 		{
 			if (go.isAsset || before == go.activeInHierarchy)
 				return;
-			foreach (GameObject each in Tree(go))
+			foreach (GameObject each in Tree(go, true))
 			{
-				if (each != go && !each.activeSelf)
-					continue;
 				foreach (MonoBehaviour mb in each.components.OfType<MonoBehaviour>().ToArray())
 				{
 					if (before)
@@ -331,12 +329,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<GameObject> Tree(GameObject go)
+		/// <summary>The object and its descendants; with activeOnly, not below an inactive child.</summary>
+		internal static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly = false)
 		{
 			yield return go;
 			foreach (Transform child in go.transform.children.ToArray())
-				foreach (GameObject each in Tree(child.gameObject))
-					yield return each;
+				if (!activeOnly || child.gameObject.activeSelf)
+					foreach (GameObject each in Tree(child.gameObject, activeOnly))
+						yield return each;
 		}
 
 		internal static GameObject Clone(GameObject original)
