@@ -1,4 +1,8 @@
 using Host;
+using Sfs2X;
+using Sfs2X.Entities;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
 using UnityEngine;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +26,41 @@ public abstract class GameTest
 		Engine.Run(1);
 	}
 
+	/// <summary>Boots, signs in as the Facebook user 100001 and waits for the lobby.</summary>
+	protected static PlayerOptionSceenManager SignIn()
+	{
+		Boot();
+		FB.LoginUser = "100001";
+		Manager.ConnectWithFb();
+		Engine.Run(2);
+		return Find("PlayerOptionScene").GetComponent<PlayerOptionSceenManager>();
+	}
+
+	/// <summary>An object by name, active or not.</summary>
+	protected static GameObject Find(string name) => Engine.AllObjects.Last(o => o.name == name);
+
+	protected static string Text(string name) => Find(name).GetComponent<UILabel>().text;
+
+	protected static string Text(string parent, string child) =>
+		Find(parent).transform.Cast<Transform>().First(t => t.name == child).GetComponent<UILabel>().text;
+
+	/// <summary>The server's own view of a logged-in user.</summary>
+	protected static User ServerUser(string name) => new SmartFox().RoomManager.GetRoomByName(SfsServer.LobbyName).GetUserByName(name);
+
+	/// <summary>Another player, logged in to the game server beside the game; the test runs its events.</summary>
+	protected static SmartFox OtherPlayer(string name, bool joinLobby = true)
+	{
+		var other = new SmartFox();
+		other.Connect(SfsServer.Host, SfsServer.Port);
+		other.Send(new LoginRequest(name, string.Empty, SfsServer.ZoneName));
+		if (joinLobby)
+			other.Send(new JoinRoomRequest(SfsServer.LobbyName));
+		other.ProcessEvents();
+		return other;
+	}
+
 	protected static void AssertNoScriptError() =>
 		Assert.True(Engine.ScriptErrors == 0, string.Join("\n", Engine.Logs.Where(l => l.Type == LogType.Exception).Select(l => l.Message)));
+
+	protected static bool Logged(string text) => Engine.Logs.Any(l => l.Message.Contains(text));
 }

@@ -44,6 +44,8 @@ namespace Host
 				BuildFirstScene();
 			else if (level == "PlayerOptions")
 				BuildPlayerOptions();
+			else if (level == "Game")
+				BuildGame();
 			if (level != FirstLevel)
 				foreach (GameObject root in Engine.AllObjects.Where(o => o.transform.parent == null && !o.activeSelf).ToArray())
 					root.SetActive(true);
@@ -143,7 +145,7 @@ namespace Host
 			stakes.Popup = Child(scene, "StakesPopup", false);
 			stakes.PopupText = Label(stakes.gameObject, "Stake");
 			stakes.BuyInManagerToBeShut = buyIn.gameObject;
-			var internalStakes = Child(challenge, "StakeSelection").AddComponent<StakeSelection>();
+			var internalStakes = Child(challenge, "InternalStakeSelection").AddComponent<StakeSelection>();
 			internalStakes.Popup = Child(challenge, "InternalPopup", false);
 			internalStakes.PopupText = Label(internalStakes.gameObject, "Stake");
 			internalStakes.BuyInManagerToBeShut = buyIn.gameObject;
@@ -182,6 +184,142 @@ namespace Host
 			lobby.JoinRoomNotificationScreen = Child(scene, "JoinRoomNotification", false);
 			lobby.SpectateRoomScreen = Child(scene, "SpectateRoomScreen", false);
 			lobby.BackgroundMusic = new AudioClip { name = "BackgroundMusic" };
+		}
+
+		static void BuildGame()
+		{
+			GameObject scene = Inactive("GameScene");
+			var game = scene.AddComponent<GameSceneManager>();
+			game.YouPlayerPanel = Child(scene, "YouPlayerPanel");
+			game.YouPlayerPanel.AddComponent<YouPlayerDetailMeta>();
+			game.myGame = Child(scene, "MyGame");
+			if (GameManagerNew.instance._currentGamePlayType == GameManagerNew.GamePlayType.Spectator)
+				game.myGame.AddComponent<SpectatorMode>();
+			else
+				game.myGame.AddComponent<CurrentGame>();
+			var call = Child(scene, "CallMeta").AddComponent<CallButtonMeta>();
+			call.MoneyLogo = Child(call.gameObject, "MoneyLogo", false);
+			call.Amount = Label(call.gameObject, "Amount").gameObject;
+			call.Amount.SetActive(false);
+			game.CallMeta = call.gameObject;
+			var raise = Child(scene, "RaiseMeta").AddComponent<RaiseButtonMeta>();
+			raise.MoneyLogo = Child(raise.gameObject, "MoneyLogo", false);
+			raise.Amount = Label(raise.gameObject, "Amount").gameObject;
+			raise.Amount.SetActive(false);
+			game.RaiseMeta = raise.gameObject;
+			var pot = Child(scene, "PotMoney").AddComponent<pokerMoneyMeta>();
+			pot.StakeMoney = Label(pot.gameObject, "StakeMoney").gameObject;
+			pot.StakeMoneyLogo = Child(pot.gameObject, "StakeMoneyLogo");
+			game.CameraToDisable = Child(scene, "GameCamera");
+			game.CameraToDisable.AddComponent<Camera>();
+			game.GamePanel = Child(scene, "GamePanel");
+			game.SpectatorPlayer1Panel = PlayerPanel(scene, "SpectatorPlayer1");
+			game.SpectatorPlayer2Panel = PlayerPanel(scene, "SpectatorPlayer2");
+
+			var deck = Child(scene, "Deck").AddComponent<DeckHandler>();
+			var myParents = Child(scene, "MyCards").AddComponent<MyCardParents>();
+			var yourParents = Child(scene, "YourCards").AddComponent<OpponentCardParents>();
+			deck.myCards = myParents.MyCards = Cards(myParents.gameObject, "MyCard");
+			deck.opponentCards = yourParents.OpponentCards = Cards(yourParents.gameObject, "OpponentCard");
+			myParents.MyBlankCards = Cards(myParents.gameObject, "MyBlankCard");
+			yourParents.OpponentBlankCards = Cards(yourParents.gameObject, "OpponentBlankCard");
+			GameObject chess = Child(scene, "ChessManager");
+			chess.AddComponent<MyMove>().ChessManager = chess;
+			chess.AddComponent<OpponentMove>().ChessManager = chess;
+			Child(scene, "Script2");
+
+			var notices = Child(scene, "NotificationController").AddComponent<notificationController>();
+			notices.NotificationScreen = Child(notices.gameObject, "NotificationScreen", false);
+			notices.ConvertPawnPanel = Child(notices.gameObject, "ConvertPawnPanel", false);
+			Label(Child(notices.ConvertPawnPanel, "PlayerMoveMessageMessage"), "Message");
+			notices.QueenCard = Collider(notices.ConvertPawnPanel, "QueenCard");
+			notices.BishopCard = Collider(notices.ConvertPawnPanel, "BishopCard");
+			notices.RookCard = Collider(notices.ConvertPawnPanel, "RookCard");
+			notices.KnightCard = Collider(notices.ConvertPawnPanel, "KnightCard");
+			notices.InAppCardConvertQueen = Collider(notices.gameObject, "InAppQueen");
+			notices.InAppCardConvertBishop = Collider(notices.gameObject, "InAppBishop");
+			notices.InAppCardConvertRook = Collider(notices.gameObject, "InAppRook");
+			notices.InAppCardConvertKnight = Collider(notices.gameObject, "InAppKnight");
+
+			var levels = Child(scene, "LevelNotifier", false).AddComponent<NotificationManager>();
+			levels._FBStatusMessage = Label(levels.gameObject, "FBS");
+			levels.LevelManagerScreen = Child(levels.gameObject, "LevelManager", false);
+			levels._StartingGamePanel = Child(scene, "StartingGame", false);
+
+			var end = Child(scene, "GameEnd", false).AddComponent<GameEndManager>();
+			end._LevelNotifier = levels.gameObject;
+			end._PlayOfflineWinPanel = Child(end.gameObject, "PlayOfflineWin", false);
+			end._PlayOfflineLoosePanel = Child(end.gameObject, "PlayOfflineLoose", false);
+			end._AskForAdPopup = Child(end.gameObject, "AskForAd", false);
+			end.WinButton = Child(end.gameObject, "WinButton", false);
+			end.LooseButton = Child(end.gameObject, "LooseButton", false);
+			end.WinButtonReal = Collider(end.gameObject, "WinButtonReal");
+			end.WinButtonReal.SetActive(false);
+			end.LooseButtonReal = Child(end.gameObject, "LooseButtonReal", false);
+			end.GoToMenuButton = Child(end.gameObject, "GoToMenuButton", false);
+			end.FacebookButton = Collider(end.gameObject, "FacebookButton");
+			end.FacebookButton.GetComponent<BoxCollider>().enabled = false;
+			end.CameraToDisable = game.CameraToDisable;
+			end._GameLastStateImage = Child(end.gameObject, "GameLastState");
+			end._GameLastStateImage.AddComponent<UITexture>();
+			end.GameEndCamera = ScreenShotCamera(end.gameObject, "EndCamera", end._GameLastStateImage);
+			end._FbSharingCamera = ScreenShotCamera(end.gameObject, "FbSharingCamera", end._GameLastStateImage);
+			end.LoadingScreenForSharingOnFB = Child(end.gameObject, "SharingOnFacebook", false);
+			end._FbImageSharingLoadingIcon = Child(end.LoadingScreenForSharingOnFB, "LoadingIcon");
+			end._FbImageSharingLabel = Label(end.LoadingScreenForSharingOnFB, "Shared");
+			end._FbImageSharingLabel.gameObject.SetActive(false);
+
+			var tutorial = Child(scene, "FurtherTutorial").AddComponent<FurtherTutorialManager>();
+			tutorial.tutorials = Enumerable.Range(1, 9).Select(i => Child(tutorial.gameObject, "Tutorial" + i, false)).ToArray();
+			tutorial.TutorialBackground = Child(tutorial.gameObject, "TutorialBackground", false);
+			tutorial.SkipButton = Child(tutorial.gameObject, "SkipButton", false);
+
+			var screens = Child(scene, "ScreenSelector").AddComponent<ScreenSelector>();
+			screens.Aspect16Ratio9 = Child(screens.gameObject, "Aspect16Ratio9", false);
+			screens.Aspect16Ratio10 = Child(screens.gameObject, "Aspect16Ratio10", false);
+			screens.Aspect3Ratio2 = Child(screens.gameObject, "Aspect3Ratio2", false);
+			screens.Aspect4Ratio3 = Child(screens.gameObject, "Aspect4Ratio3", false);
+			var loader = Child(scene, "GameSceneLoader").AddComponent<GameSceneLoader>();
+			loader.Screen_16_9 = "Board_16_9";
+			loader.Screen_16_10 = "Board_16_10";
+			loader.Screen_3_2 = "Board_3_2";
+			loader.Screen_4_3 = "Board_4_3";
+		}
+
+		static PlayerDetailMeta PlayerPanel(GameObject parent, string name)
+		{
+			var panel = Child(parent, name).AddComponent<PlayerDetailMeta>();
+			panel.Name = Label(panel.gameObject, "Name");
+			panel.DP = Child(panel.gameObject, "DP").AddComponent<UITexture>();
+			panel.Score = Label(panel.gameObject, "Score");
+			panel.Golds = Label(panel.gameObject, "Golds");
+			panel.Trophy = Label(panel.gameObject, "Trophy");
+			return panel;
+		}
+
+		static GameObject[] Cards(GameObject parent, string name) =>
+			Enumerable.Range(0, 5).Select(i =>
+			{
+				GameObject card = Child(parent, name + i, false);
+				card.AddComponent<UISprite>();
+				card.AddComponent<UIButton>();
+				return card;
+			}).ToArray();
+
+		static GameObject Collider(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<BoxCollider>();
+			return go;
+		}
+
+		static ScreenShotManager ScreenShotCamera(GameObject parent, string name, GameObject picture)
+		{
+			GameObject go = Child(parent, name, false);
+			go.AddComponent<Camera>();
+			var shot = go.AddComponent<ScreenShotManager>();
+			shot.dt = picture.GetComponent<DownloadTexture>() ?? picture.AddComponent<DownloadTexture>();
+			return shot;
 		}
 
 		static UILabel Label(GameObject parent, string name) => Child(parent, name).AddComponent<UILabel>();
