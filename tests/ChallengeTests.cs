@@ -156,6 +156,28 @@ public class ChallengeTests : GameTest
 	}
 
 	[Fact]
+	public void MyMoveReachesTheOtherPlayerAndTheirsReachesMe()
+	{
+		SignIn();
+		var other = Invite();
+		InvitationRow().AcceptInvitation();
+		other.Send(new JoinRoomRequest("100002"));
+		Engine.Run(1);
+		var moves = new List<string>();
+		other.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, e => moves.Add(((Room)e.Params["room"]).GetVariable("move").GetStringValue()));
+		string mine = "{\"PromotedPiece\":\"1\",\"CurrentMove\":\"wB-c1-1\",\"MyTimeLeft\":50,\"MyTimeLeftMinutes\":4,\"OpponentTimeLeft\":40,\"OpponentTimeLeftMinutes\":3}";
+
+		Manager.MyMove(mine);
+		other.ProcessEvents();
+		other.Send(new SetRoomVariablesRequest(new List<Sfs2X.Entities.Variables.RoomVariable> { new Sfs2X.Entities.Variables.SFSRoomVariable("move", mine.Replace("wB-c1", "bN-g8")) }));
+		Engine.Run(0.1f);
+
+		Assert.Equal(mine, moves.Single());
+		Assert.Equal("wpe2;wKe1;bpe7;bKe8;bNg8;", Manager.PlayersPlacedPieces);
+		AssertNoScriptError();
+	}
+
+	[Fact]
 	public void RefusingAnInvitationRemovesItsRowAndRefreshesTheLobby()
 	{
 		SignIn();

@@ -59,6 +59,21 @@ public abstract class GameTest
 		return other;
 	}
 
+	/// <summary>Two other players in a running room "match" with a placed piece; the signed-in player spectates it.</summary>
+	protected static void Spectate()
+	{
+		var lobby = SignIn();
+		var first = OtherPlayer("100002", false);
+		var second = OtherPlayer("100003", false);
+		first.Send(new CreateRoomRequest(new RoomSettings("match") { GroupId = "1/2", MaxUsers = 2, MaxSpectators = 5, IsGame = true }));
+		first.Send(new JoinRoomRequest("match"));
+		second.Send(new JoinRoomRequest("match"));
+		first.Send(new SetRoomVariablesRequest(new List<Sfs2X.Entities.Variables.RoomVariable> { new Sfs2X.Entities.Variables.SFSRoomVariable("move", "wNg1;") }));
+		lobby.OnRoomSpectateClicked("match");
+		Assert.True(lobby.SpectateRoomScreen.activeSelf);
+		Engine.Run(1);
+	}
+
 	protected static void AssertNoScriptError() =>
 		Assert.True(Engine.ScriptErrors == 0, string.Join("\n", Engine.Logs.Where(l => l.Type == LogType.Exception).Select(l => l.Message)));
 

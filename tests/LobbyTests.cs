@@ -137,6 +137,20 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
+	public void SpectatingShowsBothPlayersAndThePlacedPieces()
+	{
+		Spectate();
+
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(GameManagerNew.GamePlayType.Spectator, Manager._currentGamePlayType);
+		var game = Find("GameScene").GetComponent<GameSceneManager>();
+		Assert.Equal(("100002", "100003"), (game.SpectatorPlayer1Panel.Player.GetPlayerUserName(), game.SpectatorPlayer2Panel.Player.GetPlayerUserName()));
+		Assert.Equal("wNg1;", Manager.PlayersPlacedPieces);
+		Assert.Equal("100001", new Sfs2X.SmartFox().RoomManager.GetRoomByName("match").UserList.Last().Name);
+		AssertNoScriptError();
+	}
+
+	[Fact]
 	public void BackToTheLobbyRejoinsWithTheSavedMoney()
 	{
 		var lobby = SignIn();

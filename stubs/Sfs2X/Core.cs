@@ -14,6 +14,9 @@ namespace Sfs2X.Core
 
         public string Type { get; }
         public IDictionary<string, object> Params { get; }
+
+        // Brings the shared entities to the state the event reports, as a client's own copy would be.
+        internal Action BeforeDispatch;
     }
 
     public class SFSEvent : BaseEvent

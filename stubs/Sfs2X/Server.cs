@@ -308,16 +308,15 @@ namespace Sfs2X
             var room = r.Room ?? client.LastJoinedRoom;
             if (room == null || !room.Members.Contains(me))
                 return;
-            var changed = new List<string>();
-            foreach (var v in r.Variables)
-            {
-                if (v == null)
-                    continue;
-                room.Vars[v.Name] = v;
-                changed.Add(v.Name);
-            }
+            var set = r.Variables.Where(v => v != null).ToList();
+            Action apply = () => set.ForEach(v => room.Vars[v.Name] = v);
+            apply();
             foreach (var u in room.Members)
-                Post(ClientOf(u), SFSEvent.ROOM_VARIABLES_UPDATE, "room", room, "changedVars", changed.ToList());
+            {
+                var evt = Post(ClientOf(u), SFSEvent.ROOM_VARIABLES_UPDATE, "room", room, "changedVars", set.Select(v => v.Name).ToList());
+                if (evt != null)
+                    evt.BeforeDispatch = apply;
+            }
         }
 
         private static void Invite(User me, InviteUsersRequest r)
@@ -347,14 +346,16 @@ namespace Sfs2X
         private static SmartFox ClientOf(User u) =>
             u != null && online.TryGetValue(u.Name, out var c) && c.Me == u ? c : null;
 
-        private static void Post(SmartFox to, string type, params object[] pairs)
+        private static BaseEvent Post(SmartFox to, string type, params object[] pairs)
         {
             if (to == null)
-                return;
+                return null;
             var args = new Dictionary<string, object>();
             for (int i = 0; i < pairs.Length; i += 2)
                 args[(string)pairs[i]] = pairs[i + 1];
-            outbox.Enqueue((to, new SFSEvent(type, args)));
+            var evt = new SFSEvent(type, args);
+            outbox.Enqueue((to, evt));
+            return evt;
         }
 
         // Runs one server operation, then delivers the queued events (sends made by handlers while delivering queue behind).

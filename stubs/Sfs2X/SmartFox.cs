@@ -63,6 +63,7 @@ namespace Sfs2X
 
         private void Fire(BaseEvent evt)
         {
+            evt.BeforeDispatch?.Invoke();
             if (listeners.TryGetValue(evt.Type, out var list))
                 foreach (var listener in list.ToArray())
                     listener(evt);

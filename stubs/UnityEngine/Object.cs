@@ -278,9 +278,11 @@ namespace UnityEngine
 			set
 			{
 				bool before = gameObject.activeInHierarchy;
+				Vector3 world = position;
 				parentTransform?.children.Remove(this);
 				parentTransform = value;
 				value?.children.Add(this);
+				position = world;
 				Hierarchy.ActivationChanged(gameObject, before);
 			}
 		}
@@ -360,12 +362,9 @@ namespace UnityEngine
 			var copy = new GameObject(original.name) { tag = original.tag, active = original.active };
 			map[original] = copy;
 			map[original.transform] = copy.transform;
+			copy.transform.parent = parent;
 			copy.transform.localPosition = original.transform.localPosition;
 			copy.transform.localScale = original.transform.localScale;
-			if (parent != null)
-			{
-				copy.transform.parent = parent;
-			}
 			foreach (Component c in original.components.Skip(1))
 			{
 				var component = (Component)Activator.CreateInstance(c.GetType(), true);
