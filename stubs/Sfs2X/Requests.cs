@@ -14,12 +14,11 @@ namespace Sfs2X.Requests
 
     public class LoginRequest : IRequest
     {
-        internal readonly string UserName, Password, ZoneName;
+        internal readonly string UserName, ZoneName;
 
         public LoginRequest(string userName, string password, string zoneName)
         {
             UserName = userName;
-            Password = password;
             ZoneName = zoneName;
         }
     }
@@ -28,27 +27,23 @@ namespace Sfs2X.Requests
     {
         internal readonly string Command;
         internal readonly ISFSObject Params;
-        internal readonly Room Room;
 
-        public ExtensionRequest(string extCmd, ISFSObject parameters, Room room = null)
+        public ExtensionRequest(string extCmd, ISFSObject parameters)
         {
             Command = extCmd;
             Params = parameters ?? new SFSObject();
-            Room = room;
         }
     }
 
     public class JoinRoomRequest : IRequest
     {
         internal readonly object Id;
-        internal readonly string Password;
         internal readonly int? RoomIdToLeave;
         internal readonly bool AsSpectator;
 
         public JoinRoomRequest(object id, string pass = null, int? roomIdToLeave = null, bool asSpectator = false)
         {
             Id = id;
-            Password = pass;
             RoomIdToLeave = roomIdToLeave;
             AsSpectator = asSpectator;
         }
