@@ -1093,7 +1093,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         {
             _TitleMessage += "AI (" + PlayWithComputerMode + ")";
         }
-        else if (_currentGamePlayType.Equals(GamePlayType.Dummy))
+        else if (_currentGamePlayType.Equals(GamePlayType.Dummy) || _currentGamePlayType.Equals(GamePlayType.WaitForDummy))
         {
             _TitleMessage += dummyName.Split('_')[0];
         }
@@ -1113,7 +1113,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         {
             _TitleMessage += "AI (" + PlayWithComputerMode + ")";
         }
-        else if (_currentGamePlayType.Equals(GamePlayType.Dummy))
+        else if (_currentGamePlayType.Equals(GamePlayType.Dummy) || _currentGamePlayType.Equals(GamePlayType.WaitForDummy))
         {
             _TitleMessage += dummyName.Split('_')[0]; 
         }
@@ -1181,5 +1181,6 @@ public class GameManagerNew : Singleton<GameManagerNew>
     {
         LogScreenController("FullAdShownByUser(" + Application.platform + ")");
         _playerController._playerScript.SetChokerGolds(_playerController._playerScript.GetPlayerGolds() + UnityEngine.Random.Range(1, 4));
+        UpdateMoney();
     }
 }

@@ -39,6 +39,7 @@ public class PlayButtonSceneManager : MonoBehaviour {
 
 	public void PlayAsGuest () {
 		GameManagerNew.instance._currentGamePlayType = GameManagerNew.GamePlayType.PlayOffline;
+		GameManagerNew.instance._playerController._playerScript.PlayerNumber = 1;
 		LevelNotifier.SetLevelManagerScreen();
 	}
 }

@@ -68,6 +68,7 @@ public class PlayerOptionSceenManager : MonoBehaviour {
 		GameManagerNew.instance.MuteInternalSound();
 		GameManagerNew.instance.hasJoinedRoom = false;
 		this.currentStake = "500/1K";
+		GameManagerNew.instance.UpdateStake(this.currentStake);
 		GameManagerNew.instance.CurrentSceneReference = this.gameObject;
 		
 		this.ChokerMePlayerNew = GameObject.Find ("MePlayer").GetComponent<PlayerController>()._playerScript;

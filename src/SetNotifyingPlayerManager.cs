@@ -18,6 +18,7 @@ public class SetNotifyingPlayerManager : MonoBehaviour {
 	public void SetNotifyingPlayerPanel (AvailablePlayerMeta pl) {
 		
 		this.gameObject.SetActive(true);
+		CancelInvoke();
 		this.secondsElapsed = TimeToAcceptInvitation;
 		this.Timer.text = TimeToAcceptInvitation.ToString();
 		Dp.GetComponent<UITexture>().mainTexture = pl.DP.GetComponent<UITexture>().mainTexture;

@@ -9,6 +9,7 @@ using Sfs2X.Entities.Invitation;
 using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
 using Sfs2X.Requests.Game;
+using MiniJSON;
 
 /// <summary>
 /// The game's SmartFoxServer client: account, lobby, rooms, invitations and moves. Each answer is
@@ -40,7 +41,8 @@ public class SmartFox_Manager : MonoBehaviour {
 		sfs.AddEventListener(SFSEvent.LOGIN_ERROR, OnError);
 		sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
 		sfs.AddEventListener(SFSEvent.ROOM_JOIN, OnRoomJoin);
-		sfs.AddEventListener(SFSEvent.ROOM_JOIN_ERROR, OnError);
+		sfs.AddEventListener(SFSEvent.ROOM_JOIN_ERROR, OnRoomJoinError);
+		sfs.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
 		sfs.AddEventListener(SFSEvent.ROOM_CREATION_ERROR, OnError);
 		sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
 		sfs.AddEventListener(SFSEvent.ROOM_ADD, OnRoomAdd);
@@ -117,6 +119,13 @@ public class SmartFox_Manager : MonoBehaviour {
 		sfs.Send(new JoinRoomRequest(LobbyName));
 	}
 
+	void LobbyJoined () {
+		// The lobby zeroes the player on Start, so the account is set on it again.
+		SetAccountOn(sfs.MySelf, Player);
+		GameManagerNew.instance.OnConnected();
+		GetLobbyUsers();
+	}
+
 	public void LeaveLobby () {
 		sfs.Send(new LeaveRoomRequest(sfs.RoomManager.GetRoomByName(LobbyName)));
 	}
@@ -124,17 +133,39 @@ public class SmartFox_Manager : MonoBehaviour {
 	void OnRoomJoin (BaseEvent e) {
 		Room room = (Room)e.Params["room"];
 		if (room.Name == LobbyName) {
-			// The lobby zeroes the player on Start, so the account is set on it again.
-			SetAccountOn(sfs.MySelf, Player);
-			GameManagerNew.instance.OnConnected();
-			GetLobbyUsers();
+			LobbyJoined();
 		} else if (GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator)) {
 			string[] players = room.PlayerList.Select(u => u.Name).ToArray();
-			RoomVariable move = room.GetVariable("move");
-			GameManagerNew.instance.CurrentPlayerReceived(players, move != null ? move.GetStringValue() : string.Empty);
+			RoomVariable pieces = room.GetVariable("pieces");
+			GameManagerNew.instance.CurrentPlayerReceived(players, pieces != null ? pieces.GetStringValue() : string.Empty);
 		} else {
+			NameOpponent(room);
 			GameManagerNew.instance.RoomJoined();
 		}
+	}
+
+	// Refused while already in the lobby: goes on as if just joined. A refused game room: back into the lobby.
+	void OnRoomJoinError (BaseEvent e) {
+		OnError(e);
+		if (sfs.RoomManager.GetRoomByName(LobbyName).ContainsUser(sfs.MySelf))
+			LobbyJoined();
+		else
+			JoinLobby();
+	}
+
+	void OnUserEnterRoom (BaseEvent e) {
+		Room room = (Room)e.Params["room"];
+		if (room.IsGame && !GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
+			NameOpponent(room);
+	}
+
+	// The other player of the game room, once it holds one, is the opponent.
+	void NameOpponent (Room room) {
+		User opponent = room.PlayerList.FirstOrDefault(u => u.Name != sfs.MySelf.Name);
+		if (opponent == null)
+			return;
+		GameManagerNew.instance.OpponentChokerPlayer._playerScript.SetPlayerUsername(opponent.Name);
+		GameManagerNew.instance.PopulateOpponentData();
 	}
 
 	void OnUserExitRoom (BaseEvent e) {
@@ -188,6 +219,7 @@ public class SmartFox_Manager : MonoBehaviour {
 		settings.MaxUsers = 2;
 		settings.MaxSpectators = 10;
 		settings.IsGame = true;
+		settings.Variables.Add(new SFSRoomVariable("pieces", GameManagerNew.instance.PlayersPlacedPieces));
 		sfs.Send(new CreateRoomRequest(settings));
 	}
 
@@ -201,7 +233,8 @@ public class SmartFox_Manager : MonoBehaviour {
 		parameters.PutUtfString("stake", GameManagerNew.instance.currentStake);
 		parameters.PutDouble("buyIn", GameManagerNew.instance.SelectedBuyIn);
 		parameters.PutUtfString("message", message);
-		sfs.Send(new InviteUsersRequest(new List<object> { username }, 16, parameters));
+		User invitee = sfs.RoomManager.GetRoomByName(LobbyName).GetUserByName(username);
+		sfs.Send(new InviteUsersRequest(new List<object> { invitee }, 16, parameters));
 	}
 
 	void OnInvitation (BaseEvent e) {
@@ -215,17 +248,34 @@ public class SmartFox_Manager : MonoBehaviour {
 	}
 
 	void OnInvitationReply (BaseEvent e) {
+		// Play type Real: leaving the lobby takes the player into CurrentRoomID with the chosen buy-in.
 		if ((InvitationReply)e.Params["reply"] == InvitationReply.ACCEPT)
-			GameManagerNew.instance.JoinRoom(GameManagerNew.instance.CurrentRoomID, GameManagerNew.instance.currentStake);
+			GameManagerNew.instance.LeaveLobby();
 		else
 			GameManagerNew.instance.InvitationRejected();
 	}
 
+	/// <summary>
+	/// The move as room variable "move"; a placement is also added to the room's placed pieces.
+	/// </summary>
 	public void UpdateRoomVariable (string move) {
 		sentMove = move;
+		Room room = sfs.LastJoinedRoom;
 		List<RoomVariable> variables = new List<RoomVariable>();
 		variables.Add(new SFSRoomVariable("move", move));
-		sfs.Send(new SetRoomVariablesRequest(variables, sfs.LastJoinedRoom));
+		string[] placement = Placement(move);
+		if (placement != null) {
+			RoomVariable pieces = room.GetVariable("pieces");
+			variables.Add(new SFSRoomVariable("pieces", (pieces != null ? pieces.GetStringValue() : string.Empty) + placement[0] + placement[1] + ";"));
+		}
+		sfs.Send(new SetRoomVariablesRequest(variables, room));
+	}
+
+	// The placement of a JSON move ("wN-g1-1": piece, square, seat); null for any other move.
+	static string[] Placement (string move) {
+		Dictionary<string, object> message = Json.Deserialize(move) as Dictionary<string, object>;
+		string[] parts = message != null && message.ContainsKey("CurrentMove") ? ((string)message["CurrentMove"]).Split('-') : null;
+		return parts != null && parts.Length == 3 ? parts : null;
 	}
 
 	void OnRoomVariablesUpdate (BaseEvent e) {
@@ -237,7 +287,11 @@ public class SmartFox_Manager : MonoBehaviour {
 			sentMove = null;
 			return;
 		}
-		GameManagerNew.instance.MessageReceived(room.Name, move);
+		string[] placement = Placement(move);
+		if (placement != null && GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
+			GameManagerNew.instance._GameSceneManagerComponent.myGame.GetComponent<SpectatorMode>().GetOpponentMove(placement[0], placement[1], placement[2]);
+		else
+			GameManagerNew.instance.MessageReceived(room.Name, move);
 	}
 
 	// Processes queued SFS2X events on each fixed step

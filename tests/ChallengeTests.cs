@@ -20,7 +20,7 @@ public class ChallengeTests : GameTest
 	}
 
 	/// <summary>Picks the 1/2 stake and challenges the listed player whose row is named so (or a dummy), up to the countdown.</summary>
-	static AvailablePlayerMeta Challenge(string name = null)
+	static AvailablePlayerMeta Challenge(string name = null, float slider = 0)
 	{
 		GameObject.Find("StakeSelection").GetComponent<StakeSelection>().UpdateMyStake(Find("1/2"));
 		Manager.RefreshLobby();
@@ -30,6 +30,7 @@ public class ChallengeTests : GameTest
 		Assert.Equal(row.name, Text("InvitedPlayerName"));
 		Find("GiveInvitationInternal").GetComponent<NotifyingPlayerManager>().Done_Clicked();
 		Assert.True(Find("BuyInManager").activeSelf);
+		Find("BuyInManager").GetComponent<BuyIn_Manager>().BuyInSlider.value = slider;
 		Find("BuyInManager").GetComponent<BuyIn_Manager>().ConfirmBuyIn();
 		Engine.Run(0.1f);
 		return row;
@@ -60,10 +61,10 @@ public class ChallengeTests : GameTest
 	{
 		SignIn();
 		var other = Listening(OtherPlayer("100002"));
-		Challenge("100002");
+		Challenge("100002", 0.5f);
 		other.ProcessEvents();
 		var invitation = (Invitation)received.Single().Params["invitation"];
-		Assert.Equal(("100001", "100001", "1/2", 20.0), (invitation.Inviter.Name, invitation.Params.GetUtfString("roomID"), invitation.Params.GetUtfString("stake"), invitation.Params.GetDouble("buyIn")));
+		Assert.Equal(("100001", "100001", "1/2", 210.0), (invitation.Inviter.Name, invitation.Params.GetUtfString("roomID"), invitation.Params.GetUtfString("stake"), invitation.Params.GetDouble("buyIn")));
 
 		other.Send(new InvitationReplyRequest(invitation, InvitationReply.ACCEPT));
 		other.Send(new JoinRoomRequest("100001"));
@@ -71,7 +72,10 @@ public class ChallengeTests : GameTest
 
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(new[] { "100001", "100002" }, ServerRoom("100001").PlayerList.Select(u => u.Name).OrderBy(n => n));
-		Assert.Equal(10000 - 20, Manager.ActualMoney);
+		Assert.Equal((10000 - 210.0, 210.0), (Manager.ActualMoney, Me.GetPlayerMoney()));
+		Assert.Equal("Ben Sample", Manager.OpponentChokerPlayer._playerScript.GetPlayerFullName());
+		Manager.MyMove("{\"PromotedPiece\":\"1\",\"CurrentMove\":\"wN-g1-1\"}");
+		Assert.Equal("wpe2;wKe1;bpe7;bKe8;wNg1;", ServerRoom("100001").GetVariable("pieces").GetStringValue());
 		AssertNoScriptError();
 	}
 
@@ -85,10 +89,15 @@ public class ChallengeTests : GameTest
 		Challenge("100002");
 		other.ProcessEvents();
 		if (refuse)
+		{
 			other.Send(new InvitationReplyRequest((Invitation)received.Single().Params["invitation"], InvitationReply.REFUSE));
+			Engine.Run(0.5f);
+			Assert.False(Find("NotifyingOpponent").activeSelf);
+			Challenge("100002");
+		}
 
-		Engine.Run(refuse ? 0.5f : 15.5f);
-		Assert.Equal(!refuse, Find("NotifyingOpponent").activeSelf);
+		Engine.Run(15.5f);
+		Assert.True(Find("NotifyingOpponent").activeSelf);
 		Engine.Run(1);
 
 		Assert.False(Find("NotifyingOpponent").activeSelf);
@@ -126,7 +135,7 @@ public class ChallengeTests : GameTest
 		parameters.PutUtfString("roomID", "100002");
 		parameters.PutUtfString("stake", "1/2");
 		parameters.PutDouble("buyIn", 500);
-		other.Send(new InviteUsersRequest(new List<object> { "100001" }, 16, parameters));
+		other.Send(new InviteUsersRequest(new List<object> { ServerUser("100001") }, 16, parameters));
 		Engine.Run(0.1f);
 		return other;
 	}
@@ -161,8 +170,9 @@ public class ChallengeTests : GameTest
 		SignIn();
 		var other = Invite();
 		InvitationRow().AcceptInvitation();
-		other.Send(new JoinRoomRequest("100002"));
 		Engine.Run(1);
+		other.Send(new JoinRoomRequest("100002"));
+		Engine.Run(0.1f);
 		var moves = new List<string>();
 		other.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, e => moves.Add(((Room)e.Params["room"]).GetVariable("move").GetStringValue()));
 		string mine = "{\"PromotedPiece\":\"1\",\"CurrentMove\":\"wB-c1-1\",\"MyTimeLeft\":50,\"MyTimeLeftMinutes\":4,\"OpponentTimeLeft\":40,\"OpponentTimeLeftMinutes\":3}";
@@ -173,6 +183,7 @@ public class ChallengeTests : GameTest
 		Engine.Run(0.1f);
 
 		Assert.Equal(mine, moves.Single());
+		Assert.Equal("100002", Manager.OpponentChokerPlayer._playerScript.GetPlayerUserName());
 		Assert.Equal("wpe2;wKe1;bpe7;bKe8;bNg8;", Manager.PlayersPlacedPieces);
 		AssertNoScriptError();
 	}

@@ -49,7 +49,7 @@ public class FacebookTests : GameTest
 
 	[Theory]
 	[InlineData(GameManagerNew.GamePlayType.Computer, "I just outclassed AI (easy)")]
-	[InlineData(GameManagerNew.GamePlayType.Dummy, "I just outclassed Alex")]
+	[InlineData(GameManagerNew.GamePlayType.WaitForDummy, "I just outclassed Alex")]
 	[InlineData(GameManagerNew.GamePlayType.Real, "I just outclassed Ben Sample")]
 	public void BragNamesWhoWasBeaten(GameManagerNew.GamePlayType type, string brag)
 	{

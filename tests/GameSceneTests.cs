@@ -83,21 +83,6 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
-	public void SpectatorModeShowsThePlayersAndEvaluatesMoves()
-	{
-		Spectate();
-		var spectated = Find("MyGame").GetComponent<SpectatorMode>();
-		Engine.Run(1);
-
-		Assert.Equal("Ben Sample", Text("SpectatorPlayer1", "Name"));
-		Assert.Equal("Cleo Sample", Text("SpectatorPlayer2", "Name"));
-		spectated.GetOpponentMove("bB", "c8", "1");
-		Assert.Equal("wNg1;bBc8;", Manager.PlayersPlacedPieces);
-		Assert.Same(spectated, spectated.currentGame);
-		AssertNoScriptError();
-	}
-
-	[Fact]
 	public void CardSlotsTakeTheirBlanksInOrder()
 	{
 		ComputerGame();
@@ -271,9 +256,12 @@ public class GameSceneTests : GameTest
 		Assert.InRange(Me.GetPlayerGolds(), 1, 3);
 		Assert.False(end._AskForAdPopup.activeSelf);
 
+		int golds = Me.GetPlayerGolds();
+
 		end.GoToMainMenu();
 		Engine.Run(1);
 		Assert.Equal("PlayerOptions", Application.loadedLevelName);
+		Assert.Equal(golds, Me.GetPlayerGolds());
 		AssertNoScriptError();
 	}
 
@@ -305,6 +293,8 @@ public class GameSceneTests : GameTest
 		GameObject.Find("LevelNotifier").SendMessage("EasyModeSelected");
 		Engine.Run(1);
 		Assert.Equal("Game", Application.loadedLevelName);
+		Find("Deck").GetComponent<DeckHandler>().FlipInitialCards();
+		Assert.StartsWith("w", Find("Deck").GetComponent<DeckHandler>().myCards[0].name);
 
 		Find("GameEnd").GetComponent<GameEndManager>().SetLevelNotifier();
 		var notifier = GameObject.Find("LevelNotifier").GetComponent<NotificationManager>();

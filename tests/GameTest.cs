@@ -2,6 +2,7 @@ using Host;
 using Sfs2X;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
 using UnityEngine;
 
@@ -59,19 +60,22 @@ public abstract class GameTest
 		return other;
 	}
 
-	/// <summary>Two other players in a running room "match" with a placed piece; the signed-in player spectates it.</summary>
-	protected static void Spectate()
+	/// <summary>Two other players in a running room "match" with its placed pieces and a move; the signed-in player spectates it.</summary>
+	protected static SmartFox Spectate()
 	{
 		var lobby = SignIn();
 		var first = OtherPlayer("100002", false);
 		var second = OtherPlayer("100003", false);
-		first.Send(new CreateRoomRequest(new RoomSettings("match") { GroupId = "1/2", MaxUsers = 2, MaxSpectators = 5, IsGame = true }));
+		var settings = new RoomSettings("match") { GroupId = "1/2", MaxUsers = 2, MaxSpectators = 5, IsGame = true };
+		settings.Variables.Add(new SFSRoomVariable("pieces", "wpe2;wKe1;bpe7;bKe8;"));
+		first.Send(new CreateRoomRequest(settings));
 		first.Send(new JoinRoomRequest("match"));
 		second.Send(new JoinRoomRequest("match"));
-		first.Send(new SetRoomVariablesRequest(new List<Sfs2X.Entities.Variables.RoomVariable> { new Sfs2X.Entities.Variables.SFSRoomVariable("move", "wNg1;") }));
+		first.Send(new SetRoomVariablesRequest(new List<RoomVariable> { new SFSRoomVariable("move", "{\"CurrentMove\":\"e2;e4\"}") }));
 		lobby.OnRoomSpectateClicked("match");
 		Assert.True(lobby.SpectateRoomScreen.activeSelf);
 		Engine.Run(1);
+		return first;
 	}
 
 	protected static void AssertNoScriptError() =>

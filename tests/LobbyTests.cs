@@ -20,6 +20,12 @@ public class LobbyTests : GameTest
 		Assert.True(Manager.GetComponent<AudioSource>().isPlaying);
 		Engine.Run(10);
 		Assert.True(Logged("Connection still exist"));
+
+		Find("PlayerOptionScene").GetComponent<PlayerOptionSceenManager>().RefreshRooms();
+		Engine.Run(1.5f);
+		Assert.Equal(new[] { "10.0K", "0", "10" }, new[] { "Score", "Golds", "Trophy" }.Select(n => Text("PlayerMeta", n)));
+		Assert.NotEmpty(Find("Rooms").GetComponent<addDynamically>().GetRoomsList());
+		Assert.Equal(10000, ServerUser("100001").GetVariable("money").GetDoubleValue());
 		AssertNoScriptError();
 	}
 
@@ -58,6 +64,8 @@ public class LobbyTests : GameTest
 	public void StakeSetsBuyInAndBlindsAndListsDummyRooms()
 	{
 		SignIn();
+		Assert.All(Find("Rooms").GetComponent<addDynamically>().GetRoomsList(), r => Assert.Equal("500/1K", r.GetComponent<RoomMeta>().Stake.text));
+		Assert.Equal(10000, Manager.SelectedBuyIn);
 		GameObject.Find("StakeSelection").SendMessage("OnClick");
 		Assert.True(Find("StakesPopup").activeSelf);
 
@@ -137,16 +145,35 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void SpectatingShowsBothPlayersAndThePlacedPieces()
+	public void SpectatingShowsBothPlayersThePlacedPiecesAndNewPlacements()
 	{
-		Spectate();
+		var player = Spectate();
+		Engine.Run(1);
 
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(GameManagerNew.GamePlayType.Spectator, Manager._currentGamePlayType);
-		var game = Find("GameScene").GetComponent<GameSceneManager>();
-		Assert.Equal(("100002", "100003"), (game.SpectatorPlayer1Panel.Player.GetPlayerUserName(), game.SpectatorPlayer2Panel.Player.GetPlayerUserName()));
-		Assert.Equal("wNg1;", Manager.PlayersPlacedPieces);
+		Assert.Equal(("Ben Sample", "Cleo Sample"), (Text("SpectatorPlayer1", "Name"), Text("SpectatorPlayer2", "Name")));
+		Assert.Equal("wpe2;wKe1;bpe7;bKe8;", Manager.PlayersPlacedPieces);
 		Assert.Equal("100001", new Sfs2X.SmartFox().RoomManager.GetRoomByName("match").UserList.Last().Name);
+
+		player.Send(new SetRoomVariablesRequest(new List<RoomVariable> { new SFSRoomVariable("move", "{\"CurrentMove\":\"wN-g1-1\"}") }));
+		Engine.Run(0.1f);
+		Assert.Equal("wpe2;wKe1;bpe7;bKe8;wNg1;", Manager.PlayersPlacedPieces);
+		AssertNoScriptError();
+	}
+
+	[Fact]
+	public void ARefusedJoinGoesBackIntoTheLobby()
+	{
+		var lobby = SignIn();
+		lobby.OnRoomSpectateClicked("Alex_Dummy01");
+		Engine.Run(1);
+		Assert.NotNull(ServerUser("100001"));
+
+		lobby.PlaywithComputer();
+		Find("NotificationPanel").SendMessage("EasyModeSelected");
+		Engine.Run(1);
+		Assert.Equal("Game", Application.loadedLevelName);
 		AssertNoScriptError();
 	}
 

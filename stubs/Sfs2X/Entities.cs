@@ -54,6 +54,7 @@ namespace Sfs2X.Entities
         public List<User> PlayerList => Members.Where(u => !Spectators.Contains(u)).ToList();
 
         public User GetUserByName(string name) => Members.FirstOrDefault(u => u.Name == name);
+        public bool ContainsUser(User user) => Members.Contains(user);
         public RoomVariable GetVariable(string name) => Vars.TryGetValue(name, out var v) ? v : null;
         public bool ContainsVariable(string name) => Vars.ContainsKey(name);
     }

@@ -71,6 +71,7 @@ namespace Sfs2X.Requests
         public int MaxUsers { get; set; } = 10;
         public int MaxSpectators { get; set; } = 0;
         public bool IsGame { get; set; }
+        public List<RoomVariable> Variables { get; set; } = new List<RoomVariable>();
     }
 
     public class CreateRoomRequest : IRequest

@@ -298,6 +298,8 @@ namespace Sfs2X
                 return;
             }
             var room = new Room(++nextRoomId, s.Name, s.GroupId ?? "default", s.IsGame, s.MaxUsers, s.MaxSpectators);
+            foreach (var v in s.Variables.Where(v => v != null))
+                room.Vars[v.Name] = v;
             rooms.Add(room);
             foreach (var c in online.Values)
                 Post(c, SFSEvent.ROOM_ADD, "room", room);
@@ -321,10 +323,10 @@ namespace Sfs2X
 
         private static void Invite(User me, InviteUsersRequest r)
         {
+            // Only User objects are invited, as by the real server; names are ignored.
             foreach (var entry in r.InvitedUsers)
             {
-                string name = entry is User u ? u.Name : entry as string;
-                if (name == null || !online.TryGetValue(name, out var target))
+                if (!(entry is User u) || !online.TryGetValue(u.Name, out var target))
                     continue;
                 var invitation = new SFSInvitation(++nextInvitationId, me, target.Me, r.SecondsForAnswer, r.Params);
                 invitations[invitation.Id] = invitation;
