@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (FB, FBResult, HttpMethod, OGActionType), written for this
 // project. It keeps a small directory of users and friends, the posts, requests and photos made, and
-// serves graph.facebook.com picture lookups to WWW with a blank picture. Login signs in as the user
-// that the setting FACEBOOK_USER (an environment variable, or FB.LoginUser) names, and is refused
-// where none is named.
+// serves graph.facebook.com picture lookups to WWW with a blank picture; each request, feed post and
+// photo taken is printed to the log. Login signs in as the user that the setting FACEBOOK_USER (an
+// environment variable, or FB.LoginUser) names, and is refused where none is named.
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using Facebook;
@@ -106,7 +106,7 @@ public static class FB
 			result = Answer(new { data = Friends.GetValueOrDefault(user, new List<string>()).Select(f => new { id = f, name = Users[f] }) });
 		else if (parts[1] == "photos" && method == Facebook.HttpMethod.POST && formData != null && formData.fields.TryGetValue("image", out object image))
 		{
-			Photos.Add(user + ": " + formData.fields.GetValueOrDefault("name") + " [" + ((byte[])image)?.Length + " bytes]");
+			Taken(Photos, "photo", user + ": " + formData.fields.GetValueOrDefault("name") + " [" + ((byte[])image)?.Length + " bytes]");
 			result = Answer(new { id = "photo" + Photos.Count });
 		}
 		else
@@ -126,7 +126,7 @@ public static class FB
 		else
 		{
 			string[] recipients = to ?? Friends.GetValueOrDefault(UserId, new List<string>()).Except(excludeIds ?? new string[0]).ToArray();
-			Requests.Add(UserId + " -> " + string.Join(",", recipients) + ": " + message);
+			Taken(Requests, "request", UserId + " -> " + string.Join(",", recipients) + ": " + message);
 			result = Answer(new { request = "request" + Requests.Count, to = recipients });
 		}
 		callback?.Invoke(result);
@@ -136,11 +136,17 @@ public static class FB
 		string picture = "", string mediaSource = "", string name = "", string caption = "", string description = "",
 		Dictionary<string, string[]> properties = null, FacebookDelegate callback = null)
 	{
-		Posts.Add((IsLoggedIn ? UserId : "guest") + ": " + linkName + " | " + linkCaption + " | " + link);
+		Taken(Posts, "feed post", (IsLoggedIn ? UserId : "guest") + ": " + linkName + " | " + linkCaption + " | " + link);
 		callback?.Invoke(Answer(new { id = "post" + Posts.Count }));
 	}
 
 	static FBResult Answer(object value) => new FBResult(JsonSerializer.Serialize(value));
+
+	static void Taken(List<string> list, string kind, string line)
+	{
+		list.Add(line);
+		Debug.Log("Facebook " + kind + ": " + line);
+	}
 
 	/// <summary>graph.facebook.com/ID/picture: with redirect=false the picture's address as JSON, else a blank picture.</summary>
 	static byte[] Picture(string url)

@@ -22,18 +22,15 @@ namespace Sfs2X.Core
     public class SFSEvent : BaseEvent
     {
         public const string CONNECTION = "connection";
-        public const string CONNECTION_LOST = "connectionLost";
         public const string LOGIN = "login";
         public const string LOGIN_ERROR = "loginError";
         public const string EXTENSION_RESPONSE = "extensionResponse";
         public const string ROOM_JOIN = "roomJoin";
         public const string ROOM_JOIN_ERROR = "roomJoinError";
         public const string ROOM_ADD = "roomAdd";
-        public const string ROOM_REMOVE = "roomRemove";
         public const string ROOM_CREATION_ERROR = "roomCreationError";
         public const string USER_ENTER_ROOM = "userEnterRoom";
         public const string USER_EXIT_ROOM = "userExitRoom";
-        public const string USER_VARIABLES_UPDATE = "userVariablesUpdate";
         public const string ROOM_VARIABLES_UPDATE = "roomVariablesUpdate";
         public const string INVITATION = "invitation";
         public const string INVITATION_REPLY = "invitationReply";

@@ -21,6 +21,8 @@ namespace Sfs2X.Entities
         public int Id { get; }
         public string Name { get; }
 
+        public override string ToString() => Name;
+
         public UserVariable GetVariable(string name) => Vars.TryGetValue(name, out var v) ? v : null;
         public bool ContainsVariable(string name) => Vars.ContainsKey(name);
     }
@@ -121,25 +123,22 @@ namespace Sfs2X.Entities.Invitation
         int Id { get; }
         User Inviter { get; }
         User Invitee { get; }
-        int SecondsForAnswer { get; }
         ISFSObject Params { get; }
     }
 
     public class SFSInvitation : Invitation
     {
-        public SFSInvitation(int id, User inviter, User invitee, int secondsForAnswer, ISFSObject parameters)
+        public SFSInvitation(int id, User inviter, User invitee, ISFSObject parameters)
         {
             Id = id;
             Inviter = inviter;
             Invitee = invitee;
-            SecondsForAnswer = secondsForAnswer;
             Params = parameters ?? new SFSObject();
         }
 
         public int Id { get; }
         public User Inviter { get; }
         public User Invitee { get; }
-        public int SecondsForAnswer { get; }
         public ISFSObject Params { get; }
     }
 }

@@ -35,15 +35,16 @@ namespace Sfs2X.Requests
         }
     }
 
+    // Joins a room by name.
     public class JoinRoomRequest : IRequest
     {
-        internal readonly object Id;
+        internal readonly string Name;
         internal readonly int? RoomIdToLeave;
         internal readonly bool AsSpectator;
 
-        public JoinRoomRequest(object id, string pass = null, int? roomIdToLeave = null, bool asSpectator = false)
+        public JoinRoomRequest(string name, string pass = null, int? roomIdToLeave = null, bool asSpectator = false)
         {
-            Id = id;
+            Name = name;
             RoomIdToLeave = roomIdToLeave;
             AsSpectator = asSpectator;
         }
@@ -112,13 +113,11 @@ namespace Sfs2X.Requests.Game
     public class InviteUsersRequest : IRequest
     {
         internal readonly List<object> InvitedUsers;
-        internal readonly int SecondsForAnswer;
         internal readonly ISFSObject Params;
 
         public InviteUsersRequest(List<object> invitedUsers, int secondsForAnswer, ISFSObject parameters)
         {
             InvitedUsers = new List<object>(invitedUsers ?? new List<object>());
-            SecondsForAnswer = secondsForAnswer;
             Params = parameters;
         }
     }
@@ -127,13 +126,11 @@ namespace Sfs2X.Requests.Game
     {
         internal readonly Invitation Invitation;
         internal readonly InvitationReply Reply;
-        internal readonly ISFSObject Params;
 
-        public InvitationReplyRequest(Invitation invitation, InvitationReply invitationReply, ISFSObject parameters = null)
+        public InvitationReplyRequest(Invitation invitation, InvitationReply invitationReply)
         {
             Invitation = invitation;
             Reply = invitationReply;
-            Params = parameters;
         }
     }
 }

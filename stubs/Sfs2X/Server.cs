@@ -98,7 +98,6 @@ namespace Sfs2X
                 }
                 client.Connected = false;
                 clients.Remove(client);
-                Post(client, SFSEvent.CONNECTION_LOST, "reason", "manual");
             });
         }
 
@@ -163,7 +162,7 @@ namespace Sfs2X
                     user.Vars[kv.Key] = new SFSUserVariable(kv.Key, kv.Value);
             client.Me = user;
             online[name] = client;
-            Post(client, SFSEvent.LOGIN, "user", user, "data", new SFSObject());
+            Post(client, SFSEvent.LOGIN, "user", user);
         }
 
         private static void Extension(SmartFox client, ExtensionRequest r)
@@ -204,13 +203,11 @@ namespace Sfs2X
         private static void SetUserVariables(User me, List<UserVariable> vars)
         {
             accounts.TryGetValue(me.Name, out var account);
-            var changed = new List<string>();
             foreach (var v in vars)
             {
                 if (v == null)
                     continue;
                 me.Vars[v.Name] = v;
-                changed.Add(v.Name);
                 if (account != null && !v.IsNull() && account.Values.TryGetValue(v.Name, out var old))
                 {
                     try
@@ -223,27 +220,14 @@ namespace Sfs2X
                     }
                 }
             }
-            var audience = new List<User> { me };
-            foreach (var room in me.Joined)
-                foreach (var u in room.Members)
-                    if (!audience.Contains(u))
-                        audience.Add(u);
-            foreach (var u in audience)
-                Post(ClientOf(u), SFSEvent.USER_VARIABLES_UPDATE, "user", me, "changedVars", changed.ToList());
         }
 
         private static void JoinRoom(SmartFox client, User me, JoinRoomRequest r)
         {
-            Room room = r.Id switch
-            {
-                Room x => FindById(x.Id),
-                string name => FindByName(name),
-                int id => FindById(id),
-                _ => null
-            };
+            Room room = FindByName(r.Name);
             string error = null;
             if (room == null)
-                error = "Room " + r.Id + " does not exist";
+                error = "Room " + r.Name + " does not exist";
             else if (room.Members.Contains(me))
                 error = "Already joined in room " + room.Name;
             else if (r.AsSpectator ? room.SpectatorCount >= room.MaxSpectators : room.UserCount >= room.MaxUsers)
@@ -282,11 +266,7 @@ namespace Sfs2X
             foreach (var u in room.Members)
                 Post(ClientOf(u), SFSEvent.USER_EXIT_ROOM, "user", me, "room", room);
             if (room.IsGame && room.Members.Count == 0)
-            {
                 rooms.Remove(room);
-                foreach (var c in online.Values)
-                    Post(c, SFSEvent.ROOM_REMOVE, "room", room);
-            }
         }
 
         private static void CreateRoom(SmartFox client, User me, CreateRoomRequest r)
@@ -328,7 +308,7 @@ namespace Sfs2X
             {
                 if (!(entry is User u) || !online.TryGetValue(u.Name, out var target))
                     continue;
-                var invitation = new SFSInvitation(++nextInvitationId, me, target.Me, r.SecondsForAnswer, r.Params);
+                var invitation = new SFSInvitation(++nextInvitationId, me, target.Me, r.Params);
                 invitations[invitation.Id] = invitation;
                 Post(target, SFSEvent.INVITATION, "invitation", invitation);
             }
@@ -339,7 +319,7 @@ namespace Sfs2X
             if (r.Invitation == null || !invitations.TryGetValue(r.Invitation.Id, out var pending) || pending.Invitee != me)
                 return;
             invitations.Remove(pending.Id);
-            Post(ClientOf(pending.Inviter), SFSEvent.INVITATION_REPLY, "invitee", me, "reply", r.Reply, "data", r.Params ?? new SFSObject());
+            Post(ClientOf(pending.Inviter), SFSEvent.INVITATION_REPLY, "reply", r.Reply);
         }
 
         private static Room FindById(int id) => rooms.FirstOrDefault(r => r.Id == id);

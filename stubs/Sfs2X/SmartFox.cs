@@ -16,7 +16,7 @@ namespace Sfs2X
         internal bool Connected;
         internal User Me;
 
-        // True (the default): events wait in this client's queue until ProcessEvents; false: dispatched at once.
+        // Events wait in this client's queue until ProcessEvents (the callers set ThreadSafeMode).
         public bool ThreadSafeMode { get; set; } = true;
 
         public bool IsConnected => Connected;
@@ -50,15 +50,8 @@ namespace Sfs2X
 
         internal void Dispatch(BaseEvent evt)
         {
-            if (ThreadSafeMode)
-            {
-                lock (queue)
-                    queue.Enqueue(evt);
-            }
-            else
-            {
-                Fire(evt);
-            }
+            lock (queue)
+                queue.Enqueue(evt);
         }
 
         private void Fire(BaseEvent evt)

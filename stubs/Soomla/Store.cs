@@ -1,54 +1,35 @@
 // Stand-in for the Soomla store (Soomla.Store), written for this project: the asset types that
 // MyAssetStore builds, and a store that registers them and buys from them. As billing it answers
-// unpaid: a market purchase is cancelled unless a test's own call sets SoomlaStore.AnswerPaid.
+// unpaid: a market purchase is not completed unless a test's own call sets SoomlaStore.AnswerPaid.
 namespace Soomla.Store
 {
 	public interface IStoreAssets
 	{
-		int GetVersion();
-		VirtualCurrency[] GetCurrencies();
 		VirtualGood[] GetGoods();
 		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 	}
 
 	public abstract class PurchaseType { }
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public readonly string ProductId;
-		public readonly double Price;
-
-		public PurchaseWithMarket(string productId, double price)
-		{
-			ProductId = productId;
-			Price = price;
-		}
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
 	public class VirtualItem
 	{
-		public readonly string Name;
-		public readonly string Description;
 		public readonly string ItemId;
 
 		protected VirtualItem(string name, string description, string itemId)
 		{
-			Name = name;
-			Description = description;
 			ItemId = itemId;
 		}
 	}
 
 	public class PurchasableVirtualItem : VirtualItem
 	{
-		public readonly PurchaseType PurchaseType;
-
 		protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId)
-		{
-			PurchaseType = purchaseType;
-		}
+			: base(name, description, itemId) { }
 	}
 
 	public abstract class VirtualGood : PurchasableVirtualItem
@@ -76,14 +57,7 @@ namespace Soomla.Store
 
 	public class VirtualCategory
 	{
-		public readonly string Name;
-		public readonly List<string> GoodItemIds;
-
-		public VirtualCategory(string name, List<string> goodItemIds)
-		{
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
+		public VirtualCategory(string name, List<string> goodItemIds) { }
 	}
 
 	public class VirtualItemNotFoundException : Exception
@@ -94,7 +68,6 @@ namespace Soomla.Store
 	public static class StoreEvents
 	{
 		public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase;
-		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
 	}
 
 	public static class SoomlaStore
@@ -119,7 +92,6 @@ namespace Soomla.Store
 			items.Clear();
 			AnswerPaid = false;
 			StoreEvents.OnMarketPurchase = null;
-			StoreEvents.OnMarketPurchaseCancelled = null;
 		}
 
 		internal static void Buy(string itemId, string payload)
@@ -128,8 +100,6 @@ namespace Soomla.Store
 				throw new VirtualItemNotFoundException(itemId);
 			if (AnswerPaid)
 				StoreEvents.OnMarketPurchase?.Invoke(item, payload, new Dictionary<string, string>());
-			else
-				StoreEvents.OnMarketPurchaseCancelled?.Invoke(item);
 		}
 	}
 

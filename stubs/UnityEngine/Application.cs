@@ -55,7 +55,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Print(LogType.Log, message?.ToString() ?? "Null");
-		public static void LogWarning(object message) => Engine.Print(LogType.Warning, message?.ToString() ?? "Null");
 		public static void LogError(object message) => Engine.Print(LogType.Error, message?.ToString() ?? "Null");
 		public static void LogException(Exception exception) => Engine.Print(LogType.Exception, exception.ToString());
 	}
@@ -66,8 +65,6 @@ namespace UnityEngine
 
 		/// <summary>Whole numbers: max is excluded.</summary>
 		public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
-
-		public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
 	}
 
 	public static class Resources
@@ -75,16 +72,8 @@ namespace UnityEngine
 		/// <summary>No assets ship with the scripts: every load gives a blank placeholder.</summary>
 		public static Object Load(string path) => new Texture2D(1, 1) { name = path };
 
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			if (systemTypeInstance == typeof(GameObject))
-				return new GameObject(path, true);
-			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(Texture))
-				return Load(path);
-			var placeholder = (Object)Activator.CreateInstance(systemTypeInstance, true);
-			placeholder.name = path;
-			return placeholder;
-		}
+		/// <summary>A blank prefab (the callers ask for GameObjects).</summary>
+		public static Object Load(string path, Type systemTypeInstance) => new GameObject(path, true);
 	}
 
 	public static class GUI
