@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game scene: registers itself with the game manager and starts the current game.
+/// The game scene: registers itself with the game manager and starts the current game, or the
+/// spectator's game for a spectator.
 /// </summary>
 public class GameSceneManager : MonoBehaviour {
 
@@ -16,7 +17,10 @@ public class GameSceneManager : MonoBehaviour {
 
 	void Start () {
 		GameManagerNew.instance._GameSceneManagerComponent = this;
-		myGame.GetComponent<CurrentGame>().StartGame();
+		if (GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
+			myGame.AddComponent<SpectatorMode>().StartGame();
+		else
+			myGame.GetComponent<CurrentGame>().StartGame();
 	}
 
 	public void GoToMainMenu () {

@@ -203,6 +203,9 @@ public class SmartFox_Manager : MonoBehaviour {
 	/// the account.
 	/// </summary>
 	public void UpdatePlayerData () {
+		// An offline guest has no connection and no account to save.
+		if (sfs == null)
+			return;
 		List<UserVariable> variables = new List<UserVariable>();
 		variables.Add(new SFSUserVariable("money", Player.GetPlayerMoney()));
 		variables.Add(new SFSUserVariable("golds", Player.GetPlayerGolds()));

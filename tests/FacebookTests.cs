@@ -33,11 +33,11 @@ public class FacebookTests : GameTest
 	public void ProfileNameAndPictureComeFromFacebook()
 	{
 		SignIn();
-		var friend = new GameObject("friend").AddComponent<_ChokerPlayer>();
-		friend.SetPlayerUsername("100003");
+		OtherPlayer("100003");
 
-		Manager.PopulatePlayer(friend);
+		Manager.RefreshLobby();
 		Engine.Run(0.1f);
+		var friend = (mPlayer)Manager._AvailablePlayerList["100003"];
 
 		Assert.Equal("Ada Sample", Me.GetPlayerFullName());
 		Assert.Equal(63, Me.getPlayerFB_DP().width);

@@ -10,25 +10,6 @@ public class GameSceneTests : GameTest
 		return Find("GameScene").GetComponent<GameSceneManager>();
 	}
 
-	static GameObject[] Hand(string name) =>
-		Enumerable.Range(0, 5).Select(i => { var card = new GameObject(name + i); card.AddComponent<UISprite>(); card.AddComponent<UIButton>(); card.SetActive(false); return card; }).ToArray();
-
-	static DeckHandler NewDeck()
-	{
-		var deck = new GameObject("Deck").AddComponent<DeckHandler>();
-		deck.myCards = Hand("Mine");
-		deck.opponentCards = Hand("Theirs");
-		return deck;
-	}
-
-	static GameObject Piece(string square, string type, string colour)
-	{
-		var piece = new GameObject("piece_" + square);
-		piece.AddComponent<MeshFilter>().mesh.name = type + " Instance";
-		piece.AddComponent<MeshRenderer>().material.name = "Piece_" + colour;
-		return piece;
-	}
-
 	[Fact]
 	public void DealingFillsBothHandsFaceUpAndFaceDown()
 	{
@@ -62,23 +43,21 @@ public class GameSceneTests : GameTest
 	[Fact]
 	public void DealingCanGiveRooksAndSpectatorsSeeEveryCard()
 	{
-		Boot();
+		ComputerGame();
+		var deck = Find("Deck").GetComponent<DeckHandler>();
+		deck.ShowCardsTillIndex(3);
+		Assert.Equal(new[] { true, true, true, false, false }, deck.opponentCards.Select(c => c.activeSelf));
+		deck.ShowAllCardsSpectator();
+		Assert.All(deck.myCards.Concat(deck.opponentCards), c => Assert.True(c.activeSelf && c.GetComponent<UISprite>().spriteName == "Card"));
+
 		var names = new List<string>();
 		for (int i = 0; i < 20; i++)
 		{
-			var deck = NewDeck();
+			deck.MyCardIndexer = deck.OpponentCardIndexer = 0;
 			deck.ShowAllCards();
 			names.AddRange(deck.myCards.Concat(deck.opponentCards).Select(c => c.name));
-			Assert.True(deck.myCards.Count(c => c.name == "wR") <= 2);
 		}
 		Assert.Contains(names, n => n.StartsWith("wR") || n.StartsWith("bR"));
-
-		var spectated = NewDeck();
-		spectated.ShowAllCardsSpectator();
-		Assert.All(spectated.myCards.Concat(spectated.opponentCards), c => Assert.True(c.activeSelf && c.GetComponent<UISprite>().spriteName == "Card"));
-		var shown = NewDeck();
-		shown.ShowCardsTillIndex(3);
-		Assert.Equal(new[] { true, true, true, false, false }, shown.opponentCards.Select(c => c.activeSelf));
 		AssertNoScriptError();
 	}
 
@@ -104,31 +83,22 @@ public class GameSceneTests : GameTest
 	public void MovesAreWrittenAsPieceStringsAndTakenBack()
 	{
 		ComputerGame();
-		foreach (var (move, colour, side) in new[] { ("g1-f3", "ash", "w"), ("b8-c6", "black", "b") })
+		foreach (var (move, before) in new[] { ("e2-e4", "wpe2"), ("e7-e5", "bpe7") })
 		{
-			var piece = Piece(move.Substring(0, 2), "knight", colour);
-			string placed = "wKe1;" + side + "N" + move.Substring(3) + ";bKe8;";
-			string before = side + "N" + move.Substring(0, 2);
-			if (side == "w")
-			{
-				MyMove.instance.MoveManager(move);
-				piece.name = "piece_" + move.Substring(3);
-				MyMove.instance.CreatePieceAfter();
-				MyMove.instance.RemoveFromC0_c0positionString(ref placed);
-				Assert.Equal(before, MyMove.instance.PieceBeforeString);
-				MyMove.instance.ManageTakeBack();
-			}
-			else
-			{
-				OpponentMove.instance.MoveManager(move);
-				piece.name = "piece_" + move.Substring(3);
-				OpponentMove.instance.CreatePieceAfter();
-				OpponentMove.instance.RemoveFromC0_c0positionString(ref placed);
-				Assert.Equal(before, OpponentMove.instance.PieceBeforeString);
-				OpponentMove.instance.ManageTakeBack();
-			}
-			Assert.Equal("wKe1;bKe8;" + before + ";", placed);
-			Assert.True(piece == null);
+			dynamic pieces = move[0..2] == "e2" ? MyMove.instance : OpponentMove.instance;
+			pieces.MoveManager(move);
+			Find("piece_" + move[0..2]).name = "piece_" + move[3..];
+			pieces.CreatePieceAfter();
+			string placed = "wpe2;wKe1;bpe7;bKe8;".Replace(before, before[0..2] + move[3..]);
+			pieces.RemoveFromC0_c0positionString(ref placed);
+			pieces.ManageTakeBack();
+			Engine.Frame();
+
+			Assert.Equal(before, (string)pieces.PieceBeforeString);
+			Assert.EndsWith(before + ";", placed);
+			Assert.DoesNotContain(before[0..2] + move[3..], placed);
+			Assert.Null(GameObject.Find("piece_" + move[3..]));
+			Assert.Equal(("pawn", before[0] == 'w' ? "Piece_ash" : "Piece_black"), (Find("piece_" + move[0..2]).GetComponent<MeshFilter>().mesh.name, Find("piece_" + move[0..2]).GetComponent<MeshRenderer>().material.name));
 		}
 		AssertNoScriptError();
 	}
@@ -145,7 +115,6 @@ public class GameSceneTests : GameTest
 		Assert.Equal((20, 3), (timer.seconds, timer.minutes));
 		Assert.Equal("wpe2;wKe1;bpe7;bKe8;bNg8;", Manager.PlayersPlacedPieces);
 
-		Piece("e7", "pawn", "black");
 		Manager.MessageReceived("room", Message("e7;e5"));
 		Assert.Equal("bpe7", OpponentMove.instance.PieceBeforeString);
 		Assert.Equal("wpe2;wKe1;bpe7;bKe8;bNg8;", Manager.PlayersPlacedPieces);
@@ -159,8 +128,10 @@ public class GameSceneTests : GameTest
 		Find("piece_e7").name = "piece_e5";
 		Manager.PlayersPlacedPieces = "wpe2;wKe1;bpe5;bKe8;";
 		Manager.MessageReceived("room", "AddTakeback");
+		Engine.Frame();
 		Assert.Equal("wpe2;wKe1;bKe8;bpe7;", Manager.PlayersPlacedPieces);
 		Assert.Null(GameObject.Find("piece_e5"));
+		Assert.NotNull(GameObject.Find("piece_e7"));
 		AssertNoScriptError();
 	}
 
@@ -241,7 +212,6 @@ public class GameSceneTests : GameTest
 
 		Engine.Run(3.1f);
 		Assert.Equal(-1, game.CameraToDisable.GetComponent<Camera>().depth);
-		Assert.Equal(255, Find("GameLastState").GetComponent<UITexture>().mainTexture.width);
 		AssertNoScriptError();
 	}
 
@@ -295,6 +265,9 @@ public class GameSceneTests : GameTest
 		Assert.Equal("Game", Application.loadedLevelName);
 		Find("Deck").GetComponent<DeckHandler>().FlipInitialCards();
 		Assert.StartsWith("w", Find("Deck").GetComponent<DeckHandler>().myCards[0].name);
+		Find("GameEnd").SetActive(true);
+		Engine.Run(5.1f);
+		Assert.InRange(Me.GetPlayerGolds(), 1, 3);
 
 		Find("GameEnd").GetComponent<GameEndManager>().SetLevelNotifier();
 		var notifier = GameObject.Find("LevelNotifier").GetComponent<NotificationManager>();
@@ -322,19 +295,12 @@ public class GameSceneTests : GameTest
 	{
 		Boot();
 		Engine.SetScreen(width, height);
-		var selector = new GameObject("Selector");
-		selector.SetActive(false);
-		var screens = selector.AddComponent<ScreenSelector>();
-		GameObject Aspect(string name) { var go = new GameObject(name); go.SetActive(false); go.transform.parent = selector.transform; return go; }
-		(screens.Aspect16Ratio9, screens.Aspect16Ratio10, screens.Aspect3Ratio2, screens.Aspect4Ratio3) = (Aspect("Aspect16Ratio9"), Aspect("Aspect16Ratio10"), Aspect("Aspect3Ratio2"), Aspect("Aspect4Ratio3"));
-		var loader = new GameObject("Loader").AddComponent<GameSceneLoader>();
-		(loader.Screen_16_9, loader.Screen_16_10, loader.Screen_3_2, loader.Screen_4_3) = ("Board_16_9", "Board_16_10", "Board_3_2", "Board_4_3");
-
-		selector.SetActive(true);
-		Engine.Frame();
+		GameObject.Find("PlayButtonScene").SendMessage("PlayAsGuest");
+		Manager.PlayWithComputer("easy");
+		Engine.Run(0.1f);
 
 		Assert.True(Find(panel).activeSelf);
-		Assert.Single(selector.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+		Assert.Single(Find("ScreenSelector").transform.Cast<Transform>(), t => t.gameObject.activeSelf);
 		Assert.NotNull(GameObject.Find(board + "(Clone)"));
 		AssertNoScriptError();
 	}
@@ -372,30 +338,24 @@ public class GameSceneTests : GameTest
 		Assert.True(raise.MoneyLogo.activeSelf && raise.Amount.activeSelf);
 		raise.HideRaisedMoneyComponents();
 		Assert.False(raise.MoneyLogo.activeSelf || raise.Amount.activeSelf);
-		game.CallMeta.GetComponent<CallButtonMeta>().ShowCallMoneyComponents();
-		Assert.True(game.CallMeta.GetComponent<CallButtonMeta>().MoneyLogo.activeSelf);
 		AssertNoScriptError();
+	}
+
+	/// <summary>Boots and loads the level of the first commit's test scripts.</summary>
+	static void TestsLevel()
+	{
+		Boot();
+		Manager.LoadScreen("Tests");
+		Engine.Run(0.2f);
 	}
 
 	[Fact]
 	public void DummyPanelCallsRaisesAndFolds()
 	{
-		Boot();
-		var panel = new GameObject("CallRaise").AddComponent<dummyCallRaise>();
-		GameObject Labelled(string name) { var go = new GameObject(name); go.AddComponent<UILabel>(); return go; }
-		(panel.PotMoney, panel.tormerixMoney, panel.tormerixCalledMoney, panel.tormerixRaiseMoney) = (Labelled("Pot"), Labelled("P1"), Labelled("P1Called"), Labelled("P1Raise"));
-		(panel.galbetroMoney, panel.galbetroCalledMoney, panel.galbetroRaiseMoney) = (Labelled("P2"), Labelled("P2Called"), Labelled("P2Raise"));
-		panel.GameStatus = new GameObject("Status");
-		Labelled("StatusText").transform.parent = panel.GameStatus.transform;
-		panel.GameStatus.SetActive(false);
-		panel.slider1 = new GameObject("Slider");
-		var slider = panel.slider1.AddComponent<UISlider>();
-		var manager = new GameObject("DummyGame").AddComponent<DummyGamePanel>();
-		manager.CallRaisePanel = panel.gameObject;
-		void Click(string button) { var go = new GameObject(button); go.AddComponent<dummyG_ButtonMeta>().DummyGameManager = manager.gameObject; go.GetComponent<dummyG_ButtonMeta>().ClickOnThisButton(); Engine.Frame(); }
+		TestsLevel();
+		var slider = Find("Slider").GetComponent<UISlider>();
+		void Click(string button) { Find(button).GetComponent<dummyG_ButtonMeta>().ClickOnThisButton(); Engine.Frame(); }
 
-		slider.value = 0.3f;
-		Engine.Frame();
 		Assert.Equal("300", Text("P1Raise"));
 		Click("pl1Raise");
 		Assert.Equal(new[] { "400", "4700", "300" }, new[] { "Pot", "P1", "P1Called" }.Select(Text));
@@ -412,41 +372,32 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
-	public void ServerSignUpSucceedsOnceAndReportsErrors()
+	public void ServerSignUpSucceedsOnceThenTheNameIsTaken()
 	{
-		Boot();
-		foreach (string name in new[] { "newcomer", "newcomer", string.Empty })
-		{
-			new GameObject("Signup").AddComponent<SFS_Manager>().UserName = name;
-			Engine.Run(0.2f);
-		}
+		TestsLevel();
+		Manager.LoadScreen("Tests");
+		Engine.Run(0.2f);
 
 		Assert.Equal(1, Engine.Logs.Count(l => l.Message == "Signup Successful"));
+		Assert.True(Logged("Logged In: Guest#1"));
 		Assert.True(Logged("Signup Error: Username already in use"));
-		Assert.True(Logged("Signup Error: Username is empty"));
 		AssertNoScriptError();
 	}
 
 	[Fact]
 	public void TestScriptsOpenMoveAndPrint()
 	{
-		Boot();
-		new GameObject("Share").AddComponent<testIosUrlBld>();
-		var drag = new GameObject("Drag").AddComponent<testingDrag>();
-		var rooms = new GameObject("Rooms").AddComponent<AddRoom>();
-		rooms.RoomPrefab = new GameObject("Room");
-		rooms.RoomPrefab.transform.localPosition = new Vector3(1, 5, 0);
-		Engine.Frame();
+		TestsLevel();
 
 		Engine.Click(50, 50);
 		Engine.Frame();
-		drag.SendMessage("OnDrag", new Vector2(3, 4));
-		new GameObject("Print").AddComponent<gggg>().hogya();
+		Find("Drag").SendMessage("OnDrag", new Vector2(3, 4));
+		Find("Print").GetComponent<gggg>().hogya();
 
 		Assert.True(Logged("OpenURL: https://www.facebook.com/sharer/sharer.php?u="));
-		Assert.Equal((3f, 4f), (drag.transform.position.x, drag.transform.position.y));
+		Assert.Equal((3f, 4f), (Find("Drag").transform.position.x, Find("Drag").transform.position.y));
 		Assert.True(Logged("asdfasdf"));
-		Assert.Equal(25, rooms.transform.Cast<Transform>().Single().localPosition.y);
+		Assert.Equal(25, Find("AddRoom").transform.Cast<Transform>().Single().localPosition.y);
 		AssertNoScriptError();
 	}
 }

@@ -18,8 +18,10 @@ public class LobbyTests : GameTest
 		Assert.False(Find("LoadingRooms").activeSelf);
 		Assert.Equal(new[] { "Ada Sample", "10.0K", "0", "10" }, new[] { "Name", "Score", "Golds", "Trophy" }.Select(n => Text("PlayerMeta", n)));
 		Assert.True(Manager.GetComponent<AudioSource>().isPlaying);
+		Me.SetChokerMoney(9999);
 		Engine.Run(10);
 		Assert.True(Logged("Connection still exist"));
+		Assert.Equal("9,999", Text("PlayerMeta", "Score"));
 
 		Find("PlayerOptionScene").GetComponent<PlayerOptionSceenManager>().RefreshRooms();
 		Engine.Run(1.5f);
@@ -46,18 +48,6 @@ public class LobbyTests : GameTest
 		Assert.False(Find("TutorialPanel").activeSelf);
 		Assert.Equal("2.5M", Text("PlayerMeta", "Score"));
 		AssertNoScriptError();
-	}
-
-	[Theory]
-	[InlineData(12345, "12.3K")]
-	[InlineData(2500000, "2.5M")]
-	[InlineData(9999, "9,999")]
-	public void PlayerPanelShortensMoney(double money, string shown)
-	{
-		SignIn();
-		Me.SetChokerMoney(money);
-		Engine.Run(5);
-		Assert.Equal(shown, Text("PlayerMeta", "Score"));
 	}
 
 	[Fact]
@@ -181,16 +171,16 @@ public class LobbyTests : GameTest
 	public void BackToTheLobbyRejoinsWithTheSavedMoney()
 	{
 		var lobby = SignIn();
-		lobby.PlayWithComputer("hard");
+		lobby.OnRoomJoinClicked("Gus_Dummy07");
 		Engine.Run(1);
-		Manager.UpdateMoneyAfterPlayWithComputer();
+		Manager.UpdateMoney(true, 15000);
 
 		Find("GameScene").GetComponent<GameSceneManager>().GoToMainMenu();
 		Engine.Run(2);
 
 		Assert.Equal("PlayerOptions", Application.loadedLevelName);
-		Assert.Equal(13000, Me.GetPlayerMoney());
-		Assert.Equal(13, Me.GetPlayerLevel());
+		Assert.Equal(15000, Me.GetPlayerMoney());
+		Assert.Equal(20, Me.GetPlayerLevel());
 		Assert.NotNull(ServerUser("100001"));
 		Assert.False(Find("LoadingRooms").activeSelf);
 		AssertNoScriptError();

@@ -1,10 +1,11 @@
 // The start: a console program that does the engine's part. It builds the first scene, runs
 // frames, and reads lines from standard input:
-//   Object Method [arg]   sends that message to the object (a click on it)
+//   Object Method [arg]   sends that message to the object (a click on it); an inactive object is
+//                         reached when no active one has the name; Object SetActive true|false
 //   wait N                runs N seconds
-//   look Object           prints the object's active state and the texts under it
+//   look Object           prints the object's active state and the texts, pictures and cameras under it
 //   click [X Y]           a mouse click at that screen point
-// At the end of input it runs a few seconds, quits and prints what was logged.
+// At the end of input (or once the game quits) it runs a few seconds, quits and prints what was logged.
 using System.Reflection;
 using UnityEngine;
 
@@ -52,10 +53,15 @@ namespace Host
 				}
 				else
 					Console.WriteLine("? Object Method [arg] | wait N | look Object | click [X Y]");
+				if (Engine.HasQuit)
+					break;
 			}
 
-			Engine.Run(3);
-			Application.Quit();
+			if (!Engine.HasQuit)
+			{
+				Engine.Run(3);
+				Application.Quit();
+			}
 			Console.WriteLine("Logged " + Engine.Logs.Count + " lines: "
 				+ Engine.Logs.Count(l => l.Type == LogType.Error) + " errors, " + Engine.ScriptErrors + " script errors");
 			foreach (LogEntry entry in Engine.Logs.Where(l => l.Type == LogType.Error || l.Type == LogType.Exception))
@@ -65,24 +71,54 @@ namespace Host
 		static GameObject FindAny(string name) =>
 			GameObject.Find(name) ?? Engine.AllObjects.FirstOrDefault(o => o.name == name);
 
-		/// <summary>Sends the message with its argument turned into the type that the method takes.</summary>
+		/// <summary>
+		/// Sends the message to the method of that name taking as many arguments as are given, with the
+		/// argument turned into its type; a line that can't be delivered says why.
+		/// </summary>
 		static void Send(string objectName, string method, string arg)
 		{
-			GameObject target = GameObject.Find(objectName);
+			GameObject target = FindAny(objectName);
 			if (target == null)
 			{
-				Console.WriteLine("No active object named " + objectName);
+				Console.WriteLine("No object named " + objectName);
+				return;
+			}
+			if (method == "SetActive" && bool.TryParse(arg, out bool active))
+			{
+				target.SetActive(active);
+				return;
+			}
+			int count = arg == null ? 0 : 1;
+			MethodInfo found = target.GetComponents<MonoBehaviour>()
+				.SelectMany(c => Methods(c.GetType()))
+				.FirstOrDefault(m => m.Name == method && m.GetParameters().Length == count);
+			if (found == null)
+			{
+				Console.WriteLine(objectName + " has no method " + method + " taking " + count + " argument" + (count == 1 ? "" : "s"));
 				return;
 			}
 			object value = arg;
-			ParameterInfo parameter = target.GetComponents<Component>()
-				.Select(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				.FirstOrDefault(m => m != null && m.GetParameters().Length == 1)?.GetParameters()[0];
-			if (arg != null && parameter != null && parameter.ParameterType == typeof(GameObject))
-				value = FindAny(arg);
-			else if (arg != null && parameter != null && parameter.ParameterType != typeof(string))
-				value = Convert.ChangeType(arg, parameter.ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+			Type type = count == 1 ? found.GetParameters()[0].ParameterType : null;
+			try
+			{
+				if (type == typeof(GameObject))
+					value = FindAny(arg) ?? throw new FormatException("no object named " + arg);
+				else if (type != null && type != typeof(string) && type != typeof(object))
+					value = Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+			}
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException)
+			{
+				Console.WriteLine("Can't turn \"" + arg + "\" into the " + type.Name + " that " + method + " takes: " + e.Message);
+				return;
+			}
 			target.SendMessage(method, value);
+		}
+
+		static IEnumerable<MethodInfo> Methods(Type type)
+		{
+			for (Type t = type; t != null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					yield return m;
 		}
 
 		static void Look(string name)
@@ -103,6 +139,10 @@ namespace Host
 				parts.Add("label \"" + label.text + "\"");
 			if (go.GetComponent<UISprite>() is UISprite sprite)
 				parts.Add("sprite " + sprite.spriteName);
+			if (go.GetComponent<UITexture>()?.mainTexture is Texture picture)
+				parts.Add("picture " + picture.width + "x" + picture.height);
+			if (go.GetComponent<Camera>() is Camera camera)
+				parts.Add("camera depth " + camera.depth);
 			if (go.GetComponent<Collider>() is Collider collider)
 				parts.Add(collider.enabled ? "usable" : "not usable");
 			Console.WriteLine(indent + string.Join(", ", parts));

@@ -46,6 +46,8 @@ namespace Host
 				BuildPlayerOptions();
 			else if (level == "Game")
 				BuildGame();
+			else if (level == "Tests")
+				BuildTests();
 			if (level != FirstLevel)
 				foreach (GameObject root in Engine.AllObjects.Where(o => o.transform.parent == null && !o.activeSelf).ToArray())
 					root.SetActive(true);
@@ -193,10 +195,7 @@ namespace Host
 			game.YouPlayerPanel = Child(scene, "YouPlayerPanel");
 			game.YouPlayerPanel.AddComponent<YouPlayerDetailMeta>();
 			game.myGame = Child(scene, "MyGame");
-			if (GameManagerNew.instance._currentGamePlayType == GameManagerNew.GamePlayType.Spectator)
-				game.myGame.AddComponent<SpectatorMode>();
-			else
-				game.myGame.AddComponent<CurrentGame>();
+			game.myGame.AddComponent<CurrentGame>();
 			var call = Child(scene, "CallMeta").AddComponent<CallButtonMeta>();
 			call.MoneyLogo = Child(call.gameObject, "MoneyLogo", false);
 			call.Amount = Label(call.gameObject, "Amount").gameObject;
@@ -226,7 +225,7 @@ namespace Host
 			GameObject chess = Child(scene, "ChessManager");
 			chess.AddComponent<MyMove>().ChessManager = chess;
 			chess.AddComponent<OpponentMove>().ChessManager = chess;
-			Child(scene, "Script2");
+			Child(scene, "Script2").AddComponent<ChessBoard>();
 
 			var notices = Child(scene, "NotificationController").AddComponent<notificationController>();
 			notices.NotificationScreen = Child(notices.gameObject, "NotificationScreen", false);
@@ -284,6 +283,32 @@ namespace Host
 			loader.Screen_16_10 = "Board_16_10";
 			loader.Screen_3_2 = "Board_3_2";
 			loader.Screen_4_3 = "Board_4_3";
+		}
+
+		/// <summary>The first commit's test scripts, as one more level.</summary>
+		static void BuildTests()
+		{
+			Inactive("SFS_Manager").AddComponent<SFS_Manager>().UserName = "newcomer";
+			Inactive("Share").AddComponent<testIosUrlBld>();
+			Inactive("Drag").AddComponent<testingDrag>();
+			Inactive("Print").AddComponent<gggg>();
+			var rooms = Inactive("AddRoom").AddComponent<AddRoom>();
+			rooms.RoomPrefab = (GameObject)Resources.Load("Room", typeof(GameObject));
+			rooms.RoomPrefab.transform.localPosition = new Vector3(1, 5, 0);
+
+			var panel = Inactive("CallRaise").AddComponent<dummyCallRaise>();
+			(panel.PotMoney, panel.tormerixMoney, panel.tormerixCalledMoney, panel.tormerixRaiseMoney) =
+				(Label(panel.gameObject, "Pot").gameObject, Label(panel.gameObject, "P1").gameObject, Label(panel.gameObject, "P1Called").gameObject, Label(panel.gameObject, "P1Raise").gameObject);
+			(panel.galbetroMoney, panel.galbetroCalledMoney, panel.galbetroRaiseMoney) =
+				(Label(panel.gameObject, "P2").gameObject, Label(panel.gameObject, "P2Called").gameObject, Label(panel.gameObject, "P2Raise").gameObject);
+			panel.GameStatus = Child(panel.gameObject, "GameStatus", false);
+			Label(panel.GameStatus, "StatusText");
+			panel.slider1 = Child(panel.gameObject, "Slider");
+			panel.slider1.AddComponent<UISlider>().value = 0.3f;
+			GameObject game = Inactive("DummyGame");
+			game.AddComponent<DummyGamePanel>().CallRaisePanel = panel.gameObject;
+			foreach (string button in new[] { "pl1Call", "pl1Raise", "pl1Fold", "pl2Call", "pl2Raise", "p21Fold" })
+				Child(game, button).AddComponent<dummyG_ButtonMeta>().DummyGameManager = game;
 		}
 
 		static PlayerDetailMeta PlayerPanel(GameObject parent, string name)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine), written for this project: the frame loop on simulated
-// time, Invoke and coroutines, the log, and level loading. Engine is the stand-in's own class (not
+// time, Invoke and coroutines, destruction at the end of the frame, the log, and level loading. Engine is the stand-in's own class (not
 // a Unity name): the host and the tests use it to run frames, click, and reset.
 using System.Collections;
 using System.Reflection;
@@ -15,6 +15,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Routine> coroutines = new List<Routine>();
+		internal static readonly List<Object> destroyLater = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static string pendingLevel;
@@ -51,6 +52,7 @@ namespace UnityEngine
 				go.destroyed = true;
 			}
 			objects.Clear();
+			destroyLater.Clear();
 			invokes.Clear();
 			coroutines.Clear();
 			Logs.Clear();
@@ -120,6 +122,9 @@ namespace UnityEngine
 			Each("LateUpdate");
 			Each("OnGUI");
 			mouseDown = false;
+			foreach (Object obj in destroyLater.ToArray())
+				Object.DestroyNow(obj);
+			destroyLater.Clear();
 
 			if (pendingLevel != null)
 			{
@@ -127,7 +132,7 @@ namespace UnityEngine
 				pendingLevel = null;
 				foreach (GameObject go in objects.ToArray())
 					if (go.transform.parent == null && !go.persistent)
-						Object.Destroy(go);
+						Object.DestroyNow(go);
 				Application.loadedLevelName = level;
 				LevelBuilder?.Invoke(level);
 			}

@@ -29,26 +29,24 @@ namespace UnityEngine
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is Component c)
-				return Hierarchy.Clone(c.gameObject).GetComponent(c.GetType());
-			if (original is GameObject go)
-				return Hierarchy.Clone(go);
-			var copy = (Object)Activator.CreateInstance(original.GetType());
-			copy.name = original.name + "(Clone)";
-			return copy;
+			return Hierarchy.Clone((GameObject)original);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Instantiate(original);
-			if (copy is GameObject go)
-				go.transform.position = position;
-			else if (copy is Component c)
-				c.transform.position = position;
+			var copy = (GameObject)Instantiate(original);
+			copy.transform.position = position;
 			return copy;
 		}
 
+		/// <summary>The object goes at the end of the frame, as in Unity; until then it is still found.</summary>
 		public static void Destroy(Object obj)
+		{
+			if (obj != null && !Engine.destroyLater.Contains(obj))
+				Engine.destroyLater.Add(obj);
+		}
+
+		internal static void DestroyNow(Object obj)
 		{
 			if (obj == null)
 				return;
@@ -258,8 +256,6 @@ namespace UnityEngine
 			Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 
 		public static void print(object message) => Debug.Log(message);
 	}
