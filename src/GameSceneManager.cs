@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game scene: registers itself with the game manager and starts the current game, or the
-/// spectator's game for a spectator.
+/// The game scene: registers itself with the game manager and starts the current game; for a
+/// spectator the current game is a SpectatorMode.
 /// </summary>
 public class GameSceneManager : MonoBehaviour {
 
@@ -17,10 +17,13 @@ public class GameSceneManager : MonoBehaviour {
 
 	void Start () {
 		GameManagerNew.instance._GameSceneManagerComponent = this;
-		if (GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
-			myGame.AddComponent<SpectatorMode>().StartGame();
-		else
-			myGame.GetComponent<CurrentGame>().StartGame();
+		CurrentGame game = myGame.GetComponent<CurrentGame>();
+		if (GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator)) {
+			game.currentGame = myGame.AddComponent<SpectatorMode>();
+			game.currentGame.StartGame();
+		} else {
+			game.StartGame();
+		}
 	}
 
 	public void GoToMainMenu () {

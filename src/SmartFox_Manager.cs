@@ -292,7 +292,7 @@ public class SmartFox_Manager : MonoBehaviour {
 		}
 		string[] placement = Placement(move);
 		if (placement != null && GameManagerNew.instance._currentGamePlayType.Equals(GameManagerNew.GamePlayType.Spectator))
-			GameManagerNew.instance._GameSceneManagerComponent.myGame.GetComponent<SpectatorMode>().GetOpponentMove(placement[0], placement[1], placement[2]);
+			GameManagerNew.instance._GameSceneManagerComponent.myGame.GetComponent<CurrentGame>().currentGame.GetOpponentMove(placement[0], placement[1], placement[2]);
 		else
 			GameManagerNew.instance.MessageReceived(room.Name, move);
 	}
