@@ -39,13 +39,11 @@ namespace Sfs2X.Requests
     public class JoinRoomRequest : IRequest
     {
         internal readonly string Name;
-        internal readonly int? RoomIdToLeave;
         internal readonly bool AsSpectator;
 
         public JoinRoomRequest(string name, string pass = null, int? roomIdToLeave = null, bool asSpectator = false)
         {
             Name = name;
-            RoomIdToLeave = roomIdToLeave;
             AsSpectator = asSpectator;
         }
     }

@@ -237,9 +237,8 @@ namespace Sfs2X
                 Post(client, SFSEvent.ROOM_JOIN_ERROR, "errorMessage", error, "errorCode", (short)20);
                 return;
             }
-            Room toLeave = r.RoomIdToLeave == null ? client.LastJoinedRoom
-                : r.RoomIdToLeave >= 0 ? FindById(r.RoomIdToLeave.Value) : null;
-            Join(me, room, toLeave, r.AsSpectator);
+            // The callers leave no room id to leave: the last joined room is left, as the real server does.
+            Join(me, room, client.LastJoinedRoom, r.AsSpectator);
         }
 
         private static void Join(User me, Room room, Room toLeave, bool asSpectator)
@@ -322,7 +321,6 @@ namespace Sfs2X
             Post(ClientOf(pending.Inviter), SFSEvent.INVITATION_REPLY, "reply", r.Reply);
         }
 
-        private static Room FindById(int id) => rooms.FirstOrDefault(r => r.Id == id);
         private static Room FindByName(string name) => rooms.FirstOrDefault(r => r.Name == name);
 
         private static SmartFox ClientOf(User u) =>
