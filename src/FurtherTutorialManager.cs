@@ -46,9 +46,10 @@ public class FurtherTutorialManager : MonoBehaviour
         SkipButton.SetActive(false);
         gameObject.SetActive(true);
         tutorials[(tutorialIndexer - 1)].SetActive(false);
-        // Shows the step at the current index, which must be a valid slot, then resets the index
-        // so the next run starts at step 0.
-        tutorials[tutorialIndexer].SetActive(true);
+        // Shows the step after the last one shown, if there is one, then resets the index so the
+        // next run starts at step 0.
+        if (tutorialIndexer < tutorials.Length)
+            tutorials[tutorialIndexer].SetActive(true);
         tutorialIndexer = 0;
     }
 }

@@ -283,14 +283,14 @@ public class GameManagerNew : Singleton<GameManagerNew>
         roomsSelectedBuyIn.Add("100K/200K", "2000000/40000000");
         roomsSelectedBuyIn.Add("200K/400K", "4000000/80000000");
         roomsSelectedBuyIn.Add("400K/800K", "8000000/160000000");
-        roomsSelectedBuyIn.Add("500K/1M", "100000000/200000000");
+        roomsSelectedBuyIn.Add("500K/1M", "10000000/200000000");
         roomsSelectedBuyIn.Add("1M/2M", "20000000/400000000");
         roomsSelectedBuyIn.Add("2M/4M", "40000000/800000000");
-        roomsSelectedBuyIn.Add("5M/10M", "100000000/200000000");
+        roomsSelectedBuyIn.Add("5M/10M", "100000000/2000000000");
         roomsSelectedBuyIn.Add("10M/20M", "200000000/4000000000");
         roomsSelectedBuyIn.Add("20M/40M", "400000000/8000000000");
         roomsSelectedBuyIn.Add("50M/100M", "1000000000/20000000000");
-        roomsSelectedBuyIn.Add("250M/500M", "500000000/100000000000");
+        roomsSelectedBuyIn.Add("250M/500M", "5000000000/100000000000");
     }
 
     private void UpdateIntegralStakes()
@@ -748,7 +748,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         {
             _GameSceneManagerComponent.YouPlayerPanel.GetComponent<YouPlayerDetailMeta>().AddMinutes(1);
         }
-        else
+        else if (!message.Contains("AddTakeback") && !message.Contains("AddTime"))
         {
             Debug.Log("message receiving: " + message);
             Dictionary<string, object> _MessageObject = Json.Deserialize(message) as Dictionary<string, object>;
@@ -858,6 +858,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
             else
             {
                 _playerController._playerScript.SetChokerLevel(_playerController._playerScript.GetPlayerLevel() - 10);
+                hasJoinedRoom = false;
             }
             UpdateMoney();
         }

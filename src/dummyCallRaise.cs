@@ -89,12 +89,14 @@ public class dummyCallRaise : MonoBehaviour {
 		// The pot is read back from its label, which Update keeps in step with TotalPotMoney; a
 		// non-numeric label makes Convert throw.
 		galbetroActualMoney = galbetroActualMoney + System.Convert.ToInt32(PotMoney.GetComponent<UILabel>().text);
+		TotalPotMoney = 0;
 		GameStatus.SetActive(true);
 		GameStatus.GetComponentInChildren<UILabel>().text="Player 2 Wins";
 	}
 	public void p21Fold()
 	{
 		tormerixActualMoney = tormerixActualMoney + System.Convert.ToInt32(PotMoney.GetComponent<UILabel>().text);
+		TotalPotMoney = 0;
 		GameStatus.SetActive (true);
 		GameStatus.GetComponentInChildren<UILabel> ().text = "Player 1 Wins";
 	}

@@ -76,6 +76,9 @@ public class ChallengeTests : GameTest
 		Assert.Equal("Ben Sample", Manager.OpponentChokerPlayer._playerScript.GetPlayerFullName());
 		Manager.MyMove("{\"PromotedPiece\":\"1\",\"CurrentMove\":\"wN-g1-1\"}");
 		Assert.Equal("wpe2;wKe1;bpe7;bKe8;wNg1;", ServerRoom("100001").GetVariable("pieces").GetStringValue());
+		Manager.UpdateMoney(false, 300);
+		Manager.RoomJoined();
+		Assert.Equal((10090 - 210.0, 210.0), (Manager.ActualMoney, Me.GetPlayerMoney()));
 		AssertNoScriptError();
 	}
 

@@ -180,6 +180,11 @@ public class GameSceneTests : GameTest
 		tutorial.EndTutorial();
 		Assert.False(tutorial.SkipButton.activeSelf);
 		Assert.Equal(new[] { false, true }, tutorial.tutorials.Skip(5).Take(2).Select(t => t.activeSelf));
+		for (int i = 0; i < tutorial.tutorials.Length; i++)
+			tutorial.ShowNextTutorial();
+		tutorial.EndTutorial();
+		tutorial.ShowNextTutorial();
+		Assert.True(tutorial.tutorials[0].activeSelf);
 		camera.depth = 0;
 		tutorial.LoadTutorialGame();
 		Assert.False(tutorial.gameObject.activeSelf);
@@ -368,6 +373,8 @@ public class GameSceneTests : GameTest
 		Click("pl1Fold");
 		Assert.Equal("8400", Text("P2"));
 		Assert.Equal("Player 2 Wins", Text("StatusText"));
+		Click("p21Fold");
+		Assert.Equal(new[] { "0", "4700" }, new[] { "Pot", "P1" }.Select(Text));
 		AssertNoScriptError();
 	}
 

@@ -67,6 +67,8 @@ public class LobbyTests : GameTest
 		Assert.InRange(rooms.Count, 2, 6);
 		Assert.All(rooms, r => Assert.Equal("5K/10K", r.GetComponent<RoomMeta>().Stake.text));
 		Assert.All(rooms, r => Assert.Equal(r.name.Split('_')[0], r.GetComponent<RoomMeta>().RoomName.text));
+		(double, double) BuyIns(string stake) { Manager.UpdateStake(stake); return (Manager.currentSelectedBuyInMinMoney, Manager.currentSelectedBuyInMaxMoney); }
+		Assert.Equal(new[] { (1e7, 2e8), (1e8, 2e9), (5e9, 1e11) }, new[] { "500K/1M", "5M/10M", "250M/500M" }.Select(BuyIns));
 		Manager.SetIntegralBuyIn("3/7");
 		Assert.Equal(10000000, Manager.SelectedBuyIn);
 		AssertNoScriptError();
@@ -149,6 +151,9 @@ public class LobbyTests : GameTest
 		player.Send(new SetRoomVariablesRequest(new List<RoomVariable> { new SFSRoomVariable("move", "{\"CurrentMove\":\"wN-g1-1\"}") }));
 		Engine.Run(0.1f);
 		Assert.Equal("wpe2;wKe1;bpe7;bKe8;wNg1;", Manager.PlayersPlacedPieces);
+		foreach (string message in new[] { "AddTakeback", "AddTime" })
+			player.Send(new SetRoomVariablesRequest(new List<RoomVariable> { new SFSRoomVariable("move", message) }));
+		Engine.Run(0.1f);
 		AssertNoScriptError();
 	}
 
