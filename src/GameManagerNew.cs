@@ -523,6 +523,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         yield return _WObject;
 
         _DummyNames = _WObject.text.Split(',');
+        _WObject.Dispose();
     }
 
     public void SetDummies()

@@ -81,6 +81,7 @@ public class GoogleLeaderboardd : MonoBehaviour
         {
             Debug.Log("ShowingLeaderboard");
             Social.ShowLeaderboardUI();
+            askedForShowLeaderBoard = false;
         }
         else
         {

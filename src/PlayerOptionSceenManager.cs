@@ -371,6 +371,7 @@ public class PlayerOptionSceenManager : MonoBehaviour {
 		WWW _WObject = new WWW(GameManagerNew.instance.DataServerURL + "index.php");
 		yield return _WObject;
 		if (!string.IsNullOrEmpty(_WObject.error)) {
+			ConnectionLostNotification.SetActive(true);
 		} else {				
 			Debug.Log ("Connection still exist");
 		}

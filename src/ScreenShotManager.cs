@@ -35,6 +35,7 @@ public class ScreenShotManager : MonoBehaviour {
 			RenderTexture.active = null;
 			GameObject.Destroy(rt);
 			bytes = screenShot.EncodeToPNG();
+			GameObject.Destroy(screenShot);
 			string targetFile = "GameLastState" + gameObject.name + ".png";						
 			string filename = GetStreamingAssetPath(targetFile);
 			System.IO.File.WriteAllBytes(filename, bytes);

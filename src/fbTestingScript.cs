@@ -283,6 +283,8 @@ public class fbTestingScript : MonoBehaviour
 			yield return wwwa;
 			
 			var objJSON = Json.Deserialize(wwwa.text) as Dictionary<string,object>;
+			if (objJSON == null)
+				yield break;
 			var data = objJSON ["data"] as Dictionary<string,object>;
 			
 			

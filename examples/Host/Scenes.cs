@@ -179,6 +179,7 @@ namespace Host
 			lobby.SoundController = Child(scene, "Volume").AddComponent<UISprite>();
 			lobby.SoundController.tag = "Volume";
 			lobby.LoadingRooms = Child(scene, "LoadingRooms");
+			lobby.ConnectionLostNotification = Child(scene, "ConnectionLostNotification", false);
 			lobby.InviteFriendDisplay = Child(scene, "InviteFriendDisplay", false);
 			lobby.TutorialPanel = Child(scene, "TutorialPanel", false);
 			lobby.Popup = Child(scene, "Popup", false);
