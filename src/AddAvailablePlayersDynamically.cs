@@ -21,7 +21,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 
 	// Use this for initialization
 	public void Start () {
-		Singleton<GameManagerNew>.instance.AvailablePlayersReference = this;
+		GameManagerNew.instance.AvailablePlayersReference = this;
 
 		// The prefab is only a template. Hiding it stops it showing as an extra row; clones copy
 		// this state, so each one is activated after setup.
@@ -35,7 +35,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 	public void CreateAvailablePlayersDynamically(mPlayer pl)
 	{
 		// The local user is never listed.
-		if (!Singleton<GameManagerNew>.instance._playerController._playerScript.GetPlayerUserName ().Equals (pl.GetPlayerUserName ()))
+		if (!GameManagerNew.instance._playerController._playerScript.GetPlayerUserName ().Equals (pl.GetPlayerUserName ()))
 		{
 			Vector3 tmpPos = this.AvailablePlayerPrefab.transform.localPosition;
 			// Each row sits 100 units below the previous one, and the first sits at the template's
@@ -58,7 +58,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 			// name. All others get theirs in UpdateProfile.
 			if (pl.GetPlayerUserName ().Contains ("_Dummy")) {
 
-				go.GetComponent<AvailablePlayerMeta>().DP.GetComponent<DownloadTexture>().SetTexture(Singleton<GameManagerNew>.instance.DataServerURL+pl.GetPlayerUserName());
+				go.GetComponent<AvailablePlayerMeta>().DP.GetComponent<DownloadTexture>().SetTexture(GameManagerNew.instance.DataServerURL+pl.GetPlayerUserName());
 			}
 
 			CellGapBetweenRooms += 100;

@@ -60,18 +60,18 @@ public class AddInvitePlayersDynamically : MonoBehaviour {
 				// after it has been modified.
 				invitePlayers.Remove(pl);
 				// Takes the user name out of RestrictedToBeShownAvialable.
-				Singleton<GameManagerNew>.instance.RestrictedToBeShownAvialable.Remove(players[i].GetPlayerUserName());
+				GameManagerNew.instance.RestrictedToBeShownAvialable.Remove(players[i].GetPlayerUserName());
 				players.Remove(players[i]);
 				Destroy(go);
 				Destroy(temp);
-				Singleton<GameManagerNew>.instance.RefreshLobby();
+				GameManagerNew.instance.RefreshLobby();
 				return;
 			}
 			i++;
 		}
 		CellGapBetweenRooms = 0;
 
-		Singleton<GameManagerNew>.instance.RefreshLobby();
+		GameManagerNew.instance.RefreshLobby();
 	}
 
 	private void UpdateProfile()

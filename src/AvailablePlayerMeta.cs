@@ -16,7 +16,7 @@ public class AvailablePlayerMeta : MonoBehaviour {
 	/// </summary>
 	public void InviteButtonClicked()
 	{
-		Singleton<GameManagerNew>.instance._PlayerisInStateOfChallangingOtherPlayer = true;
+		GameManagerNew.instance._PlayerisInStateOfChallangingOtherPlayer = true;
 		Notification.GetComponent<NotifyingPlayerManager> ().SetNotifyingPlayerPanel (this);
 	}
 }

@@ -86,7 +86,7 @@ public class DeckHandler : MonoBehaviour {
 	public void FlipInitialCards()
 	{
 		// mySide must be read before dealing, since Randomizer picks the colour from it.
-		mySide = Singleton<GameManagerNew>.instance._playerController._playerScript.PlayerNumber;
+		mySide = GameManagerNew.instance._playerController._playerScript.PlayerNumber;
 
 		StartCoroutine(FlipTwoCards());
 	}

@@ -221,7 +221,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     private void CancelSendInvitation()
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("InvitationRejected(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("InvitationRejected(" + Application.platform + ")");
         GameObject.Find("PlayerOptionScene").GetComponent<PlayerOptionSceenManager>().InviteFriendDisplay.SetActive(false);
         GameObject.Find("NotifyingOpponent").SetActive(false);
     }
@@ -405,7 +405,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void JoinRoom(string roomID)
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("PlayWithDummy(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("PlayWithDummy(" + Application.platform + ")");
         CurrentRoomID = roomID;        
         _currentGamePlayType = GamePlayType.Dummy;
         dummyName = roomID;
@@ -481,7 +481,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void SendInvitation()
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("ChallangeFriend(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("ChallangeFriend(" + Application.platform + ")");
         CurrentRoomID = _playerController._playerScript.GetPlayerUserName();
         if (invitedPlayerName.Contains("_Dummy"))
         {
@@ -530,7 +530,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
     {
         if (_DummyNames != null)
         {
-            List<int> RandomNumberList = Singleton<GameManagerNew>.instance.GetUniqueNumbers(Random.Range(3, 7), _DummyNames.Length - 1);
+            List<int> RandomNumberList = GameManagerNew.instance.GetUniqueNumbers(Random.Range(3, 7), _DummyNames.Length - 1);
             for (int i = 0; i < RandomNumberList.Count; i++)
             {
                 SetOnineUsers(_DummyNames[RandomNumberList[i]], _DummyNames[RandomNumberList[i]].Split('_')[0]);
@@ -541,7 +541,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void SetOnineUsers(string NewOnlineUser, string Fullname)
     {
-        if (!Application.loadedLevelName.Equals("Game") && !(NewOnlineUser.Equals(Singleton<GameManagerNew>.instance._playerController._playerScript.GetPlayerUserName())) && !RestrictedToBeShownAvialable.Contains(NewOnlineUser))
+        if (!Application.loadedLevelName.Equals("Game") && !(NewOnlineUser.Equals(GameManagerNew.instance._playerController._playerScript.GetPlayerUserName())) && !RestrictedToBeShownAvialable.Contains(NewOnlineUser))
         {
             GameObject AvailablePlayer = new GameObject();
             AvailablePlayer.AddComponent<_ChokerPlayer>();
@@ -633,7 +633,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void LoadScreen(string level)
     {
-        if (!(Singleton<GameManagerNew>.instance._currentGamePlayType.Equals(GamePlayType.PlayOffline)) &&
+        if (!(GameManagerNew.instance._currentGamePlayType.Equals(GamePlayType.PlayOffline)) &&
                 level.Equals("Game") && 
                 !(Application.loadedLevelName.Equals("Game")))
         {
@@ -755,7 +755,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
             Dictionary<string, object> _MessageObject = Json.Deserialize(message) as Dictionary<string, object>;
             PromotedPiece = _MessageObject["PromotedPiece"] as string;
             message = _MessageObject["CurrentMove"] as string;
-            if (!(Singleton<GameManagerNew>.instance._currentGamePlayType.Equals(GamePlayType.Spectator)))
+            if (!(GameManagerNew.instance._currentGamePlayType.Equals(GamePlayType.Spectator)))
             {
                 print("coming in real");
                 if (message.Contains("-"))
@@ -797,7 +797,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
                     _GameSceneManagerComponent.YouPlayerPanel.GetComponent<YouPlayerDetailMeta>().minutes = TimeLeftMinutes;
                     string[] _MessageArray = message.Split(';');
                     _GameSceneManagerComponent.myGame.GetComponent<CurrentGame>().currentGame.GetOpponentMove(_MessageArray[0] + "-" + _MessageArray[1]);
-                    Singleton<OpponentMove>.instance.MoveManager(_MessageArray[0] + "-" + _MessageArray[1]);
+                    OpponentMove.instance.MoveManager(_MessageArray[0] + "-" + _MessageArray[1]);
                 }
                 else if (!(message.Contains("LeavingSpectator")))
                 {
@@ -818,7 +818,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         if (!(_currentGamePlayType.Equals(GamePlayType.PlayOffline)))
         {
             PlayWithComputerMode = mode;
-            Singleton<GameManagerNew>.instance.LogScreenController("PlayWithComputer_" + mode + "_(" + Application.platform + ")");
+            GameManagerNew.instance.LogScreenController("PlayWithComputer_" + mode + "_(" + Application.platform + ")");
             _playerController._playerScript.PlayerNumber = 1;
             _currentGamePlayType = GamePlayType.Computer;
             ActualMoneyBeforePlayWithComputer = _playerController._playerScript.GetPlayerMoney();
@@ -826,7 +826,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         }
         else
         {
-            Singleton<GameManagerNew>.instance.LogScreenController("PlayAsGuest" + mode + "_(" + Application.platform + ")");
+            GameManagerNew.instance.LogScreenController("PlayAsGuest" + mode + "_(" + Application.platform + ")");
             LoadScreen("Game");
         }
     }
@@ -938,7 +938,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
     /// <param name="roomName"></param>
     public void CreateRoom(string roomName)
     {
-        _SmartFoxManager.CreateRoom(Singleton<GameManagerNew>.instance._playerController._playerScript.GetPlayerUserName());
+        _SmartFoxManager.CreateRoom(GameManagerNew.instance._playerController._playerScript.GetPlayerUserName());
     }
 
     /// <summary>
@@ -978,7 +978,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void LoginFailed()
     {
-        if (!(Singleton<GameManagerNew>.instance._currentGamePlayType.Equals(GamePlayType.PlayOffline)))
+        if (!(GameManagerNew.instance._currentGamePlayType.Equals(GamePlayType.PlayOffline)))
         {
             CurrentSceneReference.GetComponent<PlayButtonSceneManager>().LoginFailed();
         }
@@ -1002,7 +1002,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         Debug.Log(VolumeStatus);
         if (VolumeStatus)
         {
-            Singleton<GameManagerNew>.instance.LogScreenController("SoundActive(" + Application.platform + ")");
+            GameManagerNew.instance.LogScreenController("SoundActive(" + Application.platform + ")");
             GetComponent<AudioSource>().volume = 1f;
             GameObject VolumeControllerSprite = GameObject.FindGameObjectWithTag("Volume");
             VolumeControllerSprite.GetComponent<UISprite>().spriteName = "sound";
@@ -1011,7 +1011,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
         }
         else
         {
-            Singleton<GameManagerNew>.instance.LogScreenController("MuteSound(" + Application.platform + ")");
+            GameManagerNew.instance.LogScreenController("MuteSound(" + Application.platform + ")");
             GetComponent<AudioSource>().volume = 0f;
             GameObject VolumeControllerSprite = GameObject.FindGameObjectWithTag("Volume");
             VolumeControllerSprite.GetComponent<UISprite>().spriteName = "mute";
@@ -1059,14 +1059,14 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
     public void UpdatePlayerGolds(int golds)
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("GoldsPurchased_" + golds + "(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("GoldsPurchased_" + golds + "(" + Application.platform + ")");
         
         _playerController._playerScript.SetChokerGolds(_playerController._playerScript.GetPlayerGolds() + golds);
     }
 
     public void UpdatePlayerCoins(double coins)
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("CoinsPurchased_" + coins + "(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("CoinsPurchased_" + coins + "(" + Application.platform + ")");
         _playerController._playerScript.SetChokerMoney(_playerController._playerScript.GetPlayerMoney() + coins);
     }
 
@@ -1109,7 +1109,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
     public delegate void FbImageSharingCallback();
     public void ShareScreenShotOnFacebook(byte[] screenshot, FbImageSharingCallback _ImageSharingCallback)
     {
-        Singleton<GameManagerNew>.instance.LogScreenController("ShareGameStateOnFacebook(" + Application.platform + ")");
+        GameManagerNew.instance.LogScreenController("ShareGameStateOnFacebook(" + Application.platform + ")");
         string _TitleMessage = "I just outclassed ";
         if (_currentGamePlayType.Equals(GamePlayType.Computer))
         {

@@ -66,15 +66,15 @@ public class fbTestingScript : MonoBehaviour
 			
 				enabled = true; // "enabled" is a property inherited from MonoBehavior
 			// The play button is enabled only after the SDK has initialised.
-			Singleton<GameManagerNew>.instance.CurrentSceneReference.GetComponent<PlayButtonSceneManager>().EnablePlayButton();
+			GameManagerNew.instance.CurrentSceneReference.GetComponent<PlayButtonSceneManager>().EnablePlayButton();
 			
 			
 		}
 		public void ConncetWithFb()
 		{
 			if (isTesting) {
-				Singleton<GameManagerNew>.instance._playerController._playerScript.SetPlayerUsername(username);
-				Singleton<GameManagerNew>.instance.ConnectedWithFb ();
+				GameManagerNew.instance._playerController._playerScript.SetPlayerUsername(username);
+				GameManagerNew.instance.ConnectedWithFb ();
 			}
 			else {
 
@@ -217,7 +217,7 @@ public class fbTestingScript : MonoBehaviour
 			// throw.
 			foreach(Dictionary<string,object> innerDict in dataList)
 			{
-				Singleton<GameManagerNew>.instance.MyFacebookFriendsGamePlayers.Add(innerDict["id"].ToString(),innerDict["name"].ToString());
+				GameManagerNew.instance.MyFacebookFriendsGamePlayers.Add(innerDict["id"].ToString(),innerDict["name"].ToString());
 				
 				
 			}
@@ -253,11 +253,11 @@ public class fbTestingScript : MonoBehaviour
 			{
 				GetGamePlayerFacebookFriends ();
 				Debug.Log(FB.UserId);
-				Singleton<GameManagerNew>.instance._playerController._playerScript.SetPlayerUsername(FB.UserId);
-				Singleton<GameManagerNew>.instance.ConnectedWithFb ();
+				GameManagerNew.instance._playerController._playerScript.SetPlayerUsername(FB.UserId);
+				GameManagerNew.instance.ConnectedWithFb ();
 			}
 			else
-				Singleton<GameManagerNew>.instance.LoginFailed();
+				GameManagerNew.instance.LoginFailed();
 		}
 
 		private void appRequestCallback(FBResult result)
@@ -397,12 +397,12 @@ public class fbTestingScript : MonoBehaviour
 	IEnumerator ContinuouslyCheckConnections()
 	{
 		
-		string Host= Singleton<GameManagerNew>.instance.DataServerURL + @"index.php";
+		string Host= GameManagerNew.instance.DataServerURL + @"index.php";
 		WWW _WObject = new WWW(Host);
 		yield return _WObject;
 		if(!string.IsNullOrEmpty(_WObject.error))
 		{
-			Singleton<GameManagerNew>.instance.LoginFailed();
+			GameManagerNew.instance.LoginFailed();
 		}
 		else
 		{
