@@ -255,7 +255,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
 
         
 
-        NotToBeDestroyed.Add(base.gameObject);
+        NotToBeDestroyed.Add(gameObject);
         NotToBeDestroyed.Add(ServiceLayerReference);
         NotToBeDestroyed.Add(_playerController.gameObject);
         NotToBeDestroyed.Add(OpponentChokerPlayer.gameObject);
@@ -420,7 +420,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
             ActualMoney = _playerController._playerScript.GetPlayerMoney();
             ActualMoney = ActualMoney - SelectedBuyIn;
             print(ActualMoney);
-            _playerController._playerScript.SetChokerMoney(System.Convert.ToDouble(SelectedBuyIn));
+            _playerController._playerScript.SetChokerMoney(SelectedBuyIn);
             LoadScreen("Game");
         }
         else
@@ -443,7 +443,7 @@ public class GameManagerNew : Singleton<GameManagerNew>
             ActualMoney = _playerController._playerScript.GetPlayerMoney();
             ActualMoney = ActualMoney - SelectedBuyIn;
             print(ActualMoney);
-            _playerController._playerScript.SetChokerMoney(System.Convert.ToDouble(SelectedBuyIn));
+            _playerController._playerScript.SetChokerMoney(SelectedBuyIn);
             hasJoinedRoom = true;
         }
         LoadScreen("Game");

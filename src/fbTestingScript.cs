@@ -211,8 +211,7 @@ public class fbTestingScript : MonoBehaviour
 		void getFriendsCallback(FBResult res)
 		{
 			var dict = MiniJSON.Json.Deserialize(res.Text) as Dictionary<string, object>;
-			object friendsDataObject = dict["data"];
-			List<object> dataList = (List<object>)friendsDataObject;
+			List<object> dataList = (List<object>)dict["data"];
 			// Each friend id is added as a dictionary key, so a friend already present makes Add
 			// throw.
 			foreach(Dictionary<string,object> innerDict in dataList)
@@ -397,8 +396,7 @@ public class fbTestingScript : MonoBehaviour
 	IEnumerator ContinuouslyCheckConnections()
 	{
 		
-		string Host= GameManagerNew.instance.DataServerURL + @"index.php";
-		WWW _WObject = new WWW(Host);
+		WWW _WObject = new WWW(GameManagerNew.instance.DataServerURL + "index.php");
 		yield return _WObject;
 		if(!string.IsNullOrEmpty(_WObject.error))
 		{
