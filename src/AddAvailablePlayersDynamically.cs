@@ -14,7 +14,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 
 	public GameObject AvailablePlayerPrefab;
 	public GameObject GameManagerObject;
-	private int CellGapBetweenRooms = 0;
+	private int CellGapBetweenPlayers = 0;
 	private string dummyUserName;
 	public ArrayList availablePlayers = new ArrayList();
 	List<mPlayer> players = new List<mPlayer>();
@@ -40,7 +40,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 			Vector3 tmpPos = this.AvailablePlayerPrefab.transform.localPosition;
 			// Each row sits 100 units below the previous one, and the first sits at the template's
 			// position.
-			tmpPos.y = tmpPos.y - CellGapBetweenRooms;
+			tmpPos.y = tmpPos.y - CellGapBetweenPlayers;
 
 			GameObject go = Instantiate (AvailablePlayerPrefab) as GameObject;
 			go.transform.parent = AvailablePlayerPrefab.transform.parent;
@@ -61,7 +61,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 				go.GetComponent<AvailablePlayerMeta>().DP.GetComponent<DownloadTexture>().SetTexture(GameManagerNew.instance.DataServerURL+pl.GetPlayerUserName());
 			}
 
-			CellGapBetweenRooms += 100;
+			CellGapBetweenPlayers += 100;
 			players.Add (pl);
 			availablePlayers.Add (go);
 		}
@@ -82,7 +82,7 @@ public class AddAvailablePlayersDynamically : MonoBehaviour {
 		}
 		players.Clear();
 		availablePlayers.Clear ();
-		CellGapBetweenRooms = 0;
+		CellGapBetweenPlayers = 0;
 	}
 
 	private void UpdateProfile()

@@ -13,7 +13,7 @@ using Sfs2X.Entities.Variables;
 public class AddInvitePlayersDynamically : MonoBehaviour {
 
 	public GameObject InvitePlayerPrefab;
-	private int CellGapBetweenRooms = 0;
+	private int CellGapBetweenPlayers = 0;
 	public ArrayList invitePlayers = new ArrayList();
 	List<mPlayer> players = new List<mPlayer>();
 
@@ -28,7 +28,7 @@ public class AddInvitePlayersDynamically : MonoBehaviour {
 	public void CreateInvitelayersDynamically(mPlayer pl, string roomID , string stake , Sfs2X.Entities.Invitation.Invitation inv)
 	{
 		Vector3 tmpPos = this.InvitePlayerPrefab.transform.localPosition;
-		tmpPos.y = tmpPos.y - CellGapBetweenRooms;
+		tmpPos.y = tmpPos.y - CellGapBetweenPlayers;
 		GameObject go = Instantiate (InvitePlayerPrefab) as GameObject;
 		go.transform.parent = InvitePlayerPrefab.transform.parent;
 		go.transform.localPosition = tmpPos;
@@ -42,7 +42,7 @@ public class AddInvitePlayersDynamically : MonoBehaviour {
 		go.GetComponent<InvitePlayerMeta>().RoomToBeJoined = roomID;
 		go.GetComponent<InvitePlayerMeta>().invitation_Data = inv;
 		go.SetActive(true);
-		CellGapBetweenRooms += 210;
+		CellGapBetweenPlayers += 210;
 		players.Add (pl);
 		invitePlayers.Add(go);
 	}
@@ -69,7 +69,7 @@ public class AddInvitePlayersDynamically : MonoBehaviour {
 			}
 			i++;
 		}
-		CellGapBetweenRooms = 0;
+		CellGapBetweenPlayers = 0;
 
 		GameManagerNew.instance.RefreshLobby();
 	}

@@ -27,7 +27,7 @@ public class dummyCallRaise : MonoBehaviour {
 	bool allowP2ToRaise;
 	int callMoney;
 	int TotalPotMoney=100;
-	float temp;
+	float sliderValue;
 	bool allowP1ToRaise=true;
 	bool isRoundFinished=true;
 	int raiseMoney=25;
@@ -101,11 +101,11 @@ public class dummyCallRaise : MonoBehaviour {
 		GameStatus.GetComponentInChildren<UILabel> ().text = "Player 1 Wins";
 	}
 	void Update () {
-		temp = slider1.GetComponent<UISlider> ().value;
+		sliderValue = slider1.GetComponent<UISlider> ().value;
 		// The slider value from 0 to 1 scales the remaining buy-in limit, so with 1000 left a
 		// slider at 0.3 gives a raise of 300; this overwrites any doubling done by a raise on the
 		// next frame.
-		raiseMoney = (int)( temp * maxSelectedBuyIn);
+		raiseMoney = (int)( sliderValue * maxSelectedBuyIn);
 		print (raiseMoney);
 		tormerixMoney.GetComponent<UILabel> ().text = tormerixActualMoney.ToString ();
 		galbetroMoney.GetComponent<UILabel> ().text = galbetroActualMoney.ToString ();
